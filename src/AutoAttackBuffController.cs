@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AutoAttackBuffController : MonoBehaviour
 {
-    public JoystickInputController _input;
+    public TouchInputController _input;
     public AvatarAnimatorController _animator;
     public float _animatedTime = 0.1f;
 
@@ -51,7 +51,7 @@ public class AutoAttackBuffController : MonoBehaviour
 
     private void ProcessLogic()
     {
-        _input = transform.root.GetComponentInChildren<JoystickInputController>();
+        _input = transform.root.GetComponentInChildren<TouchInputController>();
         _animator = transform.root.GetComponentInChildren<AvatarAnimatorController>();
         if (_input == null)
         {

@@ -35,7 +35,7 @@ public class NetworkAutoRotationController : AutoRotationController
     {
         if (_view.isMine)
         {
-            StartRotation();
+            CancelRotation();
         }
     }
 }
