@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Routine> s_routines = new List<Routine>();
         static readonly List<Object> s_toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
-        static bool s_loading;
+        internal static bool s_loading;
         static int s_frame;
 
         /// <summary>A fresh scene: no objects, time 0, and every stand-in back to its start.</summary>

@@ -128,7 +128,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
             m_components.Add(c);
-            if (activeInHierarchy) EngineHost.Wake(c);
+            if (activeInHierarchy && !EngineHost.s_loading) EngineHost.Wake(c);
             return c;
         }
 
