@@ -37,10 +37,11 @@ namespace UnityEngine
         /// <summary>Builds a scene the way the engine loads one: objects wake together once built.</summary>
         public static void LoadScene(Action build)
         {
+            var before = s_roots.ToList();
             s_loading = true;
             try { build(); }
             finally { s_loading = false; }
-            foreach (var go in s_roots.ToList()) Awaken(go);
+            foreach (var go in s_roots.Except(before).ToList()) Awaken(go);
         }
 
         /// <summary>Keeps a host-made object out of the scene as a prefab, loadable by its name.</summary>
