@@ -4,251 +4,251 @@ using Xunit;
 
 public class AttackTests : EngineTest
 {
-    static int Fired => Probe.Seen("OnWeaponInit").Count;
+	static int Fired => Probe.Seen("OnWeaponInit").Count;
 
-    #region Job 7: attack timing
-    [Fact]
-    public void DownAttacksAtOnceAndAHeldPressRepeatsEachInterval()
-    {
-        var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-        var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
-        avatar.GetComponent<InputController>().enabled = false;
-        attack.ProcessDown();
-        attack.ProcessUp();
-        attack.ProcessDown();
-        Assert.Equal(1, Fired);
-        attack.ProcessPress();
-        EngineHost.Run(1.05f);
-        Assert.Equal(3, Fired);
-        attack.ProcessUp();
-        EngineHost.Run(1);
-        Assert.Equal(3, Fired);
-        Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
-    }
+	#region Job 7: attack timing
+	[Fact]
+	public void DownAttacksAtOnceAndAHeldPressRepeatsEachInterval()
+	{
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
+		avatar.GetComponent<InputController>().enabled = false;
+		attack.ProcessDown();
+		attack.ProcessUp();
+		attack.ProcessDown();
+		Assert.Equal(1, Fired);
+		attack.ProcessPress();
+		EngineHost.Run(1.05f);
+		Assert.Equal(3, Fired);
+		attack.ProcessUp();
+		EngineHost.Run(1);
+		Assert.Equal(3, Fired);
+		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
+	}
 
-    [Fact]
-    public void NoAttackWhenAttackIsOffOrTheAvatarIsDead()
-    {
-        var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-        var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
-        attack._data._canAttack = false;
-        attack.ProcessDown();
-        attack._data._canAttack = true;
-        attack._data._currentLife = 0;
-        attack.ProcessDown();
-        Assert.Equal(0, Fired);
-    }
-    #endregion
+	[Fact]
+	public void NoAttackWhenAttackIsOffOrTheAvatarIsDead()
+	{
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
+		attack._data._canAttack = false;
+		attack.ProcessDown();
+		attack._data._canAttack = true;
+		attack._data._currentLife = 0;
+		attack.ProcessDown();
+		Assert.Equal(0, Fired);
+	}
+	#endregion
 
-    #region Job 8: volley
-    [Fact]
-    public void ArcherSpawnsSpawnTotalWeaponsCarryingTheOwner()
-    {
-        var avatar = Spawn(prepare: s =>
-        {
-            s._arrow.AddComponent<Probe>();
-            var second = Make("Second", new Vector3(1, 0, 1), s._archer);
-            var archer = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
-            archer._spawnTransList.Add(second.transform);
-            archer._spawnTotal[0] = 2;
-        });
-        var data = avatar.GetComponent<PlayerData>();
-        data._currentWeaponBleedingLevel = 3;
-        avatar.GetComponent<ArcherNetworkGatherAttackController>().ProcessDown();
-        var arrows = Probe.Seen("OnWeaponInit");
-        Assert.Equal(2, arrows.Count);
-        Near(new Vector3(1, 0, 1), arrows[1].transform.position);
-        foreach (var arrow in arrows)
-        {
-            var weapon = arrow.GetComponent<WeaponData>();
-            Assert.Equal(PhotonNetwork.player.UserId, weapon._ownerNetworkID);
-            Assert.Equal(Constants.TeamSide.Player, weapon._team);
-            Assert.Same(data._scoreController, weapon._scoreController);
-            Assert.Same(data._expController, weapon._expController);
-            Assert.Equal(3, weapon._currentWeaponBleedingLevel);
-        }
-    }
+	#region Job 8: volley
+	[Fact]
+	public void ArcherSpawnsSpawnTotalWeaponsCarryingTheOwner()
+	{
+		var avatar = Spawn(prepare: s =>
+		{
+			s._arrow.AddComponent<Probe>();
+			var second = Make("Second", new Vector3(1, 0, 1), s._archer);
+			var archer = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
+			archer._spawnTransList.Add(second.transform);
+			archer._spawnTotal[0] = 2;
+		});
+		var data = avatar.GetComponent<PlayerData>();
+		data._currentWeaponBleedingLevel = 3;
+		avatar.GetComponent<ArcherNetworkGatherAttackController>().ProcessDown();
+		var arrows = Probe.Seen("OnWeaponInit");
+		Assert.Equal(2, arrows.Count);
+		Near(new Vector3(1, 0, 1), arrows[1].transform.position);
+		foreach (var arrow in arrows)
+		{
+			var weapon = arrow.GetComponent<WeaponData>();
+			Assert.Equal(PhotonNetwork.player.UserId, weapon._ownerNetworkID);
+			Assert.Equal(Constants.TeamSide.Player, weapon._team);
+			Assert.Same(data._scoreController, weapon._scoreController);
+			Assert.Same(data._expController, weapon._expController);
+			Assert.Equal(3, weapon._currentWeaponBleedingLevel);
+		}
+	}
 
-    [Fact]
-    public void RangerDropsATrapEachIntervalAndTheLevelPicksTheWeapon()
-    {
-        var trap = Prefab("Trap");
-        trap.AddComponent<Probe>();
-        var big = Prefab("BigArrow");
-        big.AddComponent<Probe>();
-        var avatar = Spawn(prepare: s =>
-        {
-            var archer = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
-            archer._trapObj = trap;
-            archer._weapons.Add(big);
-            archer._spawnTotal.Add(1);
-            s._archer.GetComponent<PlayerData>()._careerType = Constants.CareerType.Ranger;
-            s._arrow.AddComponent<Probe>();
-        });
-        int traps = Probe.Seen("OnWeaponInit").Count;
-        Assert.True(traps >= 1);
-        EngineHost.Run(0.8f);
-        Assert.Equal(traps + 1, Probe.Seen("OnWeaponInit").Count);
+	[Fact]
+	public void RangerDropsATrapEachIntervalAndTheLevelPicksTheWeapon()
+	{
+		var trap = Prefab("Trap");
+		trap.AddComponent<Probe>();
+		var big = Prefab("BigArrow");
+		big.AddComponent<Probe>();
+		var avatar = Spawn(prepare: s =>
+		{
+			var archer = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
+			archer._trapObj = trap;
+			archer._weapons.Add(big);
+			archer._spawnTotal.Add(1);
+			s._archer.GetComponent<PlayerData>()._careerType = Constants.CareerType.Ranger;
+			s._arrow.AddComponent<Probe>();
+		});
+		int traps = Probe.Seen("OnWeaponInit").Count;
+		Assert.True(traps >= 1);
+		EngineHost.Run(0.8f);
+		Assert.Equal(traps + 1, Probe.Seen("OnWeaponInit").Count);
 
-        var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
-        attack._data._currentPlayerLevel = 7;
-        attack.ProcessDown();
-        Assert.Equal("BigArrow", Probe.s_seen[^1].obj.name);
-        attack._data._currentPlayerLevel = 0;
-        EngineHost.Run(0.5f);
-        attack.ProcessDown();
-        Assert.Equal("Arrow", Probe.s_seen[^1].obj.name);
-    }
-    #endregion
+		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
+		attack._data._currentPlayerLevel = 7;
+		attack.ProcessDown();
+		Assert.Equal("BigArrow", Probe.s_seen[^1].obj.name);
+		attack._data._currentPlayerLevel = 0;
+		EngineHost.Run(0.5f);
+		attack.ProcessDown();
+		Assert.Equal("Arrow", Probe.s_seen[^1].obj.name);
+	}
+	#endregion
 
-    #region Job 9: ultimate
-    ArcherUltimateController Ultimate(Constants.CareerType career, out Camera camera, out List<GameObject> points)
-    {
-        PhotonNetwork.offlineMode = true;
-        var bolt = Prefab("Bolt");
-        bolt.AddComponent<WeaponData>();
-        bolt.AddComponent<Probe>();
-        var sfx = Prefab("Sfx");
-        ArcherUltimateController ultimate = null;
-        Camera cam = null;
-        var spots = new List<GameObject>();
-        EngineHost.LoadScene(() =>
-        {
-            var c = Make("Camera");
-            c.tag = "MainCamera";
-            cam = c.AddComponent<Camera>();
-            var avatar = Make("Avatar", new Vector3(0, 0, 3));
-            var data = avatar.AddComponent<PlayerData>();
-            data._careerType = career;
-            data._networkID = "me";
-            data._currentLife = 1;
-            data._canAttack = true;
-            ultimate = avatar.AddComponent<ArcherUltimateController>();
-            ultimate._data = data;
-            ultimate._view = avatar.AddComponent<PhotonView>();
-            ultimate._weapons = new List<GameObject> { bolt };
-            ultimate._sfx = sfx;
-            ultimate._attachWeapon = true;
-            ultimate._weaponSize = 2;
-            spots.Add(Make("P1", new Vector3(1, 0, 0), avatar));
-            spots.Add(Make("P2", new Vector3(-1, 0, 0), avatar));
-            ultimate._pos = new List<Transform> { spots[0].transform, spots[1].transform };
-        });
-        camera = cam;
-        points = spots;
-        return ultimate;
-    }
+	#region Job 9: ultimate
+	ArcherUltimateController Ultimate(Constants.CareerType career, out Camera camera, out List<GameObject> points)
+	{
+		PhotonNetwork.offlineMode = true;
+		var bolt = Prefab("Bolt");
+		bolt.AddComponent<WeaponData>();
+		bolt.AddComponent<Probe>();
+		var sfx = Prefab("Sfx");
+		ArcherUltimateController ultimate = null;
+		Camera cam = null;
+		var spots = new List<GameObject>();
+		EngineHost.LoadScene(() =>
+		{
+			var c = Make("Camera");
+			c.tag = "MainCamera";
+			cam = c.AddComponent<Camera>();
+			var avatar = Make("Avatar", new Vector3(0, 0, 3));
+			var data = avatar.AddComponent<PlayerData>();
+			data._careerType = career;
+			data._networkID = "me";
+			data._currentLife = 1;
+			data._canAttack = true;
+			ultimate = avatar.AddComponent<ArcherUltimateController>();
+			ultimate._data = data;
+			ultimate._view = avatar.AddComponent<PhotonView>();
+			ultimate._weapons = new List<GameObject> { bolt };
+			ultimate._sfx = sfx;
+			ultimate._attachWeapon = true;
+			ultimate._weaponSize = 2;
+			spots.Add(Make("P1", new Vector3(1, 0, 0), avatar));
+			spots.Add(Make("P2", new Vector3(-1, 0, 0), avatar));
+			ultimate._pos = new List<Transform> { spots[0].transform, spots[1].transform };
+		});
+		camera = cam;
+		points = spots;
+		return ultimate;
+	}
 
-    [Fact]
-    public void UltimatePlaysTheSoundAndACrossbowmanSpawnsOnePerPointFollowingIt()
-    {
-        var ultimate = Ultimate(Constants.CareerType.Crossbowman, out _, out var points);
-        ultimate.ProcessDown();
-        Near(new Vector3(0, 0, 3), GameObject.Find("Sfx").transform.position);
-        var bolts = Probe.Seen("OnWeaponInit");
-        Assert.Equal(2, bolts.Count);
-        Assert.Same(points[0].transform, bolts[0].transform.parent);
-        Near(Vector3.one * 2, bolts[0].transform.localScale);
-        Assert.Equal("me", bolts[1].GetComponent<WeaponData>()._ownerNetworkID);
-        points[0].transform.position = new Vector3(5, 0, 0);
-        Near(new Vector3(5, 0, 0), bolts[0].transform.position);
-    }
+	[Fact]
+	public void UltimatePlaysTheSoundAndACrossbowmanSpawnsOnePerPointFollowingIt()
+	{
+		var ultimate = Ultimate(Constants.CareerType.Crossbowman, out _, out var points);
+		ultimate.ProcessDown();
+		Near(new Vector3(0, 0, 3), GameObject.Find("Sfx").transform.position);
+		var bolts = Probe.Seen("OnWeaponInit");
+		Assert.Equal(2, bolts.Count);
+		Assert.Same(points[0].transform, bolts[0].transform.parent);
+		Near(Vector3.one * 2, bolts[0].transform.localScale);
+		Assert.Equal("me", bolts[1].GetComponent<WeaponData>()._ownerNetworkID);
+		points[0].transform.position = new Vector3(5, 0, 0);
+		Near(new Vector3(5, 0, 0), bolts[0].transform.position);
+	}
 
-    [Fact]
-    public void OtherCareersSpawnOneAtTheAvatarAndOnlyTheOwnerChangesTheCamera()
-    {
-        var ultimate = Ultimate(Constants.CareerType.Archer, out var camera, out _);
-        ultimate.ProcessDown();
-        var bolt = Assert.Single(Probe.Seen("OnWeaponInit"));
-        Assert.Same(ultimate.transform, bolt.transform.parent);
-        Near(new Vector3(0, 0, 3), bolt.transform.position);
+	[Fact]
+	public void OtherCareersSpawnOneAtTheAvatarAndOnlyTheOwnerChangesTheCamera()
+	{
+		var ultimate = Ultimate(Constants.CareerType.Archer, out var camera, out _);
+		ultimate.ProcessDown();
+		var bolt = Assert.Single(Probe.Seen("OnWeaponInit"));
+		Assert.Same(ultimate.transform, bolt.transform.parent);
+		Near(new Vector3(0, 0, 3), bolt.transform.position);
 
-        ultimate.ProcessCameraSize(8, 1);
-        Assert.Equal(8, camera.orthographicSize);
-        EngineHost.Run(1.05f);
-        Assert.Equal(5, camera.orthographicSize);
-        ultimate._view.owner = new PhotonPlayer();
-        ultimate.ProcessCameraSize(8, 1);
-        Assert.Equal(5, camera.orthographicSize);
-    }
-    #endregion
+		ultimate.ProcessCameraSize(8, 1);
+		Assert.Equal(8, camera.orthographicSize);
+		EngineHost.Run(1.05f);
+		Assert.Equal(5, camera.orthographicSize);
+		ultimate._view.owner = new PhotonPlayer();
+		ultimate.ProcessCameraSize(8, 1);
+		Assert.Equal(5, camera.orthographicSize);
+	}
+	#endregion
 
-    #region Job 18: auto-attack
-    [Fact]
-    public void ALiveTargetInTheConeSphereOrTriggerMakesTheActionAttack()
-    {
-        var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-        var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
-        var cone = avatar.AddComponent<AutoAttackByIndicator>();
-        cone._attack = attack;
-        cone._center = avatar;
-        cone._radius = 10;
-        cone._angle = 30;
-        cone._includedLayerMask = -1;
-        EngineHost.Frame();
-        Assert.Equal(1, Fired);
-        avatar.transform.rotation = Quaternion.Euler(0, 180, 0);
-        EngineHost.Run(0.7f);
-        Assert.Equal(1, Fired);
-        cone.enabled = false;
+	#region Job 18: auto-attack
+	[Fact]
+	public void ALiveTargetInTheConeSphereOrTriggerMakesTheActionAttack()
+	{
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
+		var cone = avatar.AddComponent<AutoAttackByIndicator>();
+		cone._attack = attack;
+		cone._center = avatar;
+		cone._radius = 10;
+		cone._angle = 30;
+		cone._includedLayerMask = -1;
+		EngineHost.Frame();
+		Assert.Equal(1, Fired);
+		avatar.transform.rotation = Quaternion.Euler(0, 180, 0);
+		EngineHost.Run(0.7f);
+		Assert.Equal(1, Fired);
+		cone.enabled = false;
 
-        var sphere = avatar.AddComponent<AutoAttackByOverlapSphere>();
-        sphere._attack = attack;
-        sphere._attackMask = -1;
-        EngineHost.Run(0.7f);
-        Assert.Equal(2, Fired);
-        sphere.enabled = false;
+		var sphere = avatar.AddComponent<AutoAttackByOverlapSphere>();
+		sphere._attack = attack;
+		sphere._attackMask = -1;
+		EngineHost.Run(0.7f);
+		Assert.Equal(2, Fired);
+		sphere.enabled = false;
 
-        var range = Make("Range", parent: avatar);
-        range.AddComponent<SphereCollider>().isTrigger = true;
-        range.GetComponent<SphereCollider>().radius = 7;
-        range.AddComponent<AutoAttackByTrigger>()._attack = attack;
-        EngineHost.Run(0.7f);
-        Assert.True(Fired > 2);
-    }
+		var range = Make("Range", parent: avatar);
+		range.AddComponent<SphereCollider>().isTrigger = true;
+		range.GetComponent<SphereCollider>().radius = 7;
+		range.AddComponent<AutoAttackByTrigger>()._attack = attack;
+		EngineHost.Run(0.7f);
+		Assert.True(Fired > 2);
+	}
 
-    [Fact]
-    public void NoAutoAttackWhilePressingMovingOrOnADeadTarget()
-    {
-        var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-        var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
-        var sphere = avatar.AddComponent<AutoAttackByOverlapSphere>();
-        sphere._attack = attack;
-        sphere._attackMask = -1;
-        sphere._skipForManualMovement = true;
-        var input = avatar.GetComponent<InputController>();
-        input.enabled = false;
-        attack._data._inputKey = Constants.KeyType.Press;
-        EngineHost.Run(0.5f);
-        input.enabled = true;
-        Input.SetAxis("Horizontal", 1);
-        EngineHost.Run(0.5f);
-        Input.SetAxis("Horizontal", 0);
-        GameObject.Find("Enemy").GetComponent<SharedData>()._currentLife = 0;
-        EngineHost.Run(0.5f);
-        Assert.Equal(0, Fired);
-    }
+	[Fact]
+	public void NoAutoAttackWhilePressingMovingOrOnADeadTarget()
+	{
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
+		var sphere = avatar.AddComponent<AutoAttackByOverlapSphere>();
+		sphere._attack = attack;
+		sphere._attackMask = -1;
+		sphere._skipForManualMovement = true;
+		var input = avatar.GetComponent<InputController>();
+		input.enabled = false;
+		attack._data._inputKey = Constants.KeyType.Press;
+		EngineHost.Run(0.5f);
+		input.enabled = true;
+		Input.SetAxis("Horizontal", 1);
+		EngineHost.Run(0.5f);
+		Input.SetAxis("Horizontal", 0);
+		GameObject.Find("Enemy").GetComponent<SharedData>()._currentLife = 0;
+		EngineHost.Run(0.5f);
+		Assert.Equal(0, Fired);
+	}
 
-    [Fact]
-    public void TheBuffSwapsTheIntervalAttacksEachFrameAndRestoresIt()
-    {
-        var avatar = Spawn(prepare: s =>
-        {
-            s._arrow.AddComponent<Probe>();
-            var input = s._archer.AddComponent<TouchInputController>();
-            input._attack = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
-        });
-        var data = avatar.GetComponent<PlayerData>();
-        var buff = Make("Buff", parent: avatar).AddComponent<AutoAttackBuffController>();
-        EngineHost.Run(0.5f);
-        Assert.Equal(0.1f, data.AttackInterval);
-        Assert.Equal(10f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"), 3);
-        int before = Fired;
-        EngineHost.Run(0.5f);
-        Assert.InRange(Fired - before, 4, 6);
-        buff.enabled = false;
-        Assert.Equal(0.5f, data.AttackInterval);
-        Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
-    }
-    #endregion
+	[Fact]
+	public void TheBuffSwapsTheIntervalAttacksEachFrameAndRestoresIt()
+	{
+		var avatar = Spawn(prepare: s =>
+		{
+			s._arrow.AddComponent<Probe>();
+			var input = s._archer.AddComponent<TouchInputController>();
+			input._attack = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
+		});
+		var data = avatar.GetComponent<PlayerData>();
+		var buff = Make("Buff", parent: avatar).AddComponent<AutoAttackBuffController>();
+		EngineHost.Run(0.5f);
+		Assert.Equal(0.1f, data.AttackInterval);
+		Assert.Equal(10f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"), 3);
+		int before = Fired;
+		EngineHost.Run(0.5f);
+		Assert.InRange(Fired - before, 4, 6);
+		buff.enabled = false;
+		Assert.Equal(0.5f, data.AttackInterval);
+		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
+	}
+	#endregion
 }

@@ -5,167 +5,167 @@ using Xunit;
 
 public class PlayInputTests : EngineTest
 {
-    #region Job 4: keyboard and axis play
-    [Fact]
-    public void AxesMoveTheRootAndFire1ReachesTheAction()
-    {
-        var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-        var data = avatar.GetComponent<PlayerData>();
-        Input.SetAxis("Horizontal", 1);
-        EngineHost.Run(1);
-        Near(new Vector3(data.ForSpeed, 0, 0), avatar.transform.position, 0.1f);
-        Assert.True(avatar.GetComponent<Animator>().GetBool("IsWalking"));
+	#region Job 4: keyboard and axis play
+	[Fact]
+	public void AxesMoveTheRootAndFire1ReachesTheAction()
+	{
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var data = avatar.GetComponent<PlayerData>();
+		Input.SetAxis("Horizontal", 1);
+		EngineHost.Run(1);
+		Near(new Vector3(data.ForSpeed, 0, 0), avatar.transform.position, 0.1f);
+		Assert.True(avatar.GetComponent<Animator>().GetBool("IsWalking"));
 
-        Input.SetAxis("Horizontal", 0);
-        Input.SetButton("Fire1", true);
-        EngineHost.Frame();
-        Assert.Equal(Constants.KeyType.Down, data._inputKey);
-        Assert.Single(Probe.Seen("OnWeaponInit"));
-        EngineHost.Run(1.05f);
-        Assert.Equal(Constants.KeyType.Press, data._inputKey);
-        Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
-        Input.SetButton("Fire1", false);
-        EngineHost.Frame();
-        Assert.Equal(Constants.KeyType.Up, data._inputKey);
-    }
+		Input.SetAxis("Horizontal", 0);
+		Input.SetButton("Fire1", true);
+		EngineHost.Frame();
+		Assert.Equal(Constants.KeyType.Down, data._inputKey);
+		Assert.Single(Probe.Seen("OnWeaponInit"));
+		EngineHost.Run(1.05f);
+		Assert.Equal(Constants.KeyType.Press, data._inputKey);
+		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
+		Input.SetButton("Fire1", false);
+		EngineHost.Frame();
+		Assert.Equal(Constants.KeyType.Up, data._inputKey);
+	}
 
-    [Fact]
-    public void ADeadAvatarOrAnotherTeamsTakesNoInput()
-    {
-        var avatar = Spawn();
-        var data = avatar.GetComponent<PlayerData>();
-        data._team = Constants.TeamSide.Enemy;
-        Input.SetAxis("Horizontal", 1);
-        EngineHost.Run(0.5f);
-        data._team = Constants.TeamSide.Player;
-        data._currentLife = 0;
-        EngineHost.Run(0.5f);
-        Near(Vector3.zero, avatar.transform.position);
-    }
+	[Fact]
+	public void ADeadAvatarOrAnotherTeamsTakesNoInput()
+	{
+		var avatar = Spawn();
+		var data = avatar.GetComponent<PlayerData>();
+		data._team = Constants.TeamSide.Enemy;
+		Input.SetAxis("Horizontal", 1);
+		EngineHost.Run(0.5f);
+		data._team = Constants.TeamSide.Player;
+		data._currentLife = 0;
+		EngineHost.Run(0.5f);
+		Near(Vector3.zero, avatar.transform.position);
+	}
 
-    [Fact]
-    public void AutoMoverWalksForwardAndStopsWhenDeadOrUnableToMove()
-    {
-        GameObject go = null;
-        SharedData data = null;
-        Rigidbody body = null;
-        EngineHost.LoadScene(() =>
-        {
-            go = Make("Mover");
-            go.transform.rotation = Quaternion.Euler(0, 90, 0);
-            data = go.AddComponent<SharedData>();
-            data._currentLife = 1;
-            data._canMove = true;
-            var mover = go.AddComponent<AutoMovementController>();
-            mover._data = data;
-            mover._rigid = body = go.AddComponent<Rigidbody>();
-            mover._anim = go.AddComponent<Animator>();
-        });
-        EngineHost.Run(1);
-        Near(new Vector3(5, 0, 0), go.transform.position, 0.1f);
-        Assert.True(go.GetComponent<Animator>().GetBool("IsWalking"));
+	[Fact]
+	public void AutoMoverWalksForwardAndStopsWhenDeadOrUnableToMove()
+	{
+		GameObject go = null;
+		SharedData data = null;
+		Rigidbody body = null;
+		EngineHost.LoadScene(() =>
+		{
+			go = Make("Mover");
+			go.transform.rotation = Quaternion.Euler(0, 90, 0);
+			data = go.AddComponent<SharedData>();
+			data._currentLife = 1;
+			data._canMove = true;
+			var mover = go.AddComponent<AutoMovementController>();
+			mover._data = data;
+			mover._rigid = body = go.AddComponent<Rigidbody>();
+			mover._anim = go.AddComponent<Animator>();
+		});
+		EngineHost.Run(1);
+		Near(new Vector3(5, 0, 0), go.transform.position, 0.1f);
+		Assert.True(go.GetComponent<Animator>().GetBool("IsWalking"));
 
-        data._canMove = false;
-        body.velocity = Vector3.one;
-        EngineHost.Frame();
-        var stopped = go.transform.position;
-        Near(Vector3.zero, body.velocity);
-        data._canMove = true;
-        data._currentLife = 0;
-        EngineHost.Run(0.5f);
-        Near(stopped, go.transform.position);
-    }
-    #endregion
+		data._canMove = false;
+		body.velocity = Vector3.one;
+		EngineHost.Frame();
+		var stopped = go.transform.position;
+		Near(Vector3.zero, body.velocity);
+		data._canMove = true;
+		data._currentLife = 0;
+		EngineHost.Run(0.5f);
+		Near(stopped, go.transform.position);
+	}
+	#endregion
 
-    #region Job 5: turning
-    [Fact]
-    public void MouseStickAndMoveDirectionSetTheFacingAndNoInputKeepsIt()
-    {
-        SharedData mouse = null, stick = null, move = null;
-        EngineHost.LoadScene(() =>
-        {
-            var cam = Make("Camera", new Vector3(0, 20, 0));
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-            mouse = Make("Mouse").AddComponent<SharedData>();
-            mouse.gameObject.AddComponent<MouseTurningInputController>()._data = mouse;
-            stick = Make("Stick").AddComponent<SharedData>();
-            stick.gameObject.AddComponent<JoystickTurningInputController>()._data = stick;
-            move = Make("Move").AddComponent<SharedData>();
-            move.gameObject.AddComponent<MovementTurningInputController>()._data = move;
-            mouse._currentLife = stick._currentLife = move._currentLife = 1;
-        });
-        Input.mousePosition = new Vector3(600, 300, 0);
-        Input.SetAxis("RightJoystickHorizontal", -1);
-        move._moveDir = new Vector2(0, -1);
-        EngineHost.Frame();
-        Near(Vector3.right, mouse._rot * Vector3.forward);
-        Near(-Vector3.right, stick._rot * Vector3.forward);
-        Near(-Vector3.forward, move._rot * Vector3.forward);
+	#region Job 5: turning
+	[Fact]
+	public void MouseStickAndMoveDirectionSetTheFacingAndNoInputKeepsIt()
+	{
+		SharedData mouse = null, stick = null, move = null;
+		EngineHost.LoadScene(() =>
+		{
+			var cam = Make("Camera", new Vector3(0, 20, 0));
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+			mouse = Make("Mouse").AddComponent<SharedData>();
+			mouse.gameObject.AddComponent<MouseTurningInputController>()._data = mouse;
+			stick = Make("Stick").AddComponent<SharedData>();
+			stick.gameObject.AddComponent<JoystickTurningInputController>()._data = stick;
+			move = Make("Move").AddComponent<SharedData>();
+			move.gameObject.AddComponent<MovementTurningInputController>()._data = move;
+			mouse._currentLife = stick._currentLife = move._currentLife = 1;
+		});
+		Input.mousePosition = new Vector3(600, 300, 0);
+		Input.SetAxis("RightJoystickHorizontal", -1);
+		move._moveDir = new Vector2(0, -1);
+		EngineHost.Frame();
+		Near(Vector3.right, mouse._rot * Vector3.forward);
+		Near(-Vector3.right, stick._rot * Vector3.forward);
+		Near(-Vector3.forward, move._rot * Vector3.forward);
 
-        Input.SetAxis("RightJoystickHorizontal", 0);
-        move._moveDir = new Vector2(0, 0);
-        EngineHost.Frame();
-        Near(-Vector3.right, stick._rot * Vector3.forward);
-        Near(-Vector3.forward, move._rot * Vector3.forward);
-    }
-    #endregion
+		Input.SetAxis("RightJoystickHorizontal", 0);
+		move._moveDir = new Vector2(0, 0);
+		EngineHost.Frame();
+		Near(-Vector3.right, stick._rot * Vector3.forward);
+		Near(-Vector3.forward, move._rot * Vector3.forward);
+	}
+	#endregion
 
-    #region Job 6: touch play
-    [Fact]
-    public void GesturesMoveDashAndAttackTheOwnersAvatar()
-    {
-        TouchController touch = null;
-        EngineHost.LoadScene(() =>
-        {
-            var go = Make("Touch");
-            touch = go.AddComponent<TouchController>();
-            touch._joystick = go.AddComponent<TransformGesture>();
-            touch._flickGesture = go.AddComponent<FlickGesture>();
-            touch._tapGesture = go.AddComponent<TapGesture>();
-            touch._pressGesture = go.AddComponent<LongPressGesture>();
-            touch._releaseGesture = go.AddComponent<ReleaseGesture>();
-        });
-        var avatar = Spawn(prepare: s =>
-        {
-            s._arrow.AddComponent<Probe>();
-            // A touch device's avatar: the keyboard's idle release would end a long press.
-            s._archer.GetComponent<InputController>().enabled = false;
-            var input = s._archer.AddComponent<TouchInputController>();
-            input._network = s._archer.GetComponent<AvatarNetworkController>();
-            input._data = s._archer.GetComponent<PlayerData>();
-            input._attack = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
-            input._dash = s._archer.AddComponent<DashController>();
-            input._dash._rigid = s._archer.AddComponent<Rigidbody>();
-        });
-        var data = avatar.GetComponent<PlayerData>();
-        touch._joystick.BeginTransform(new Vector2(100, 100));
-        touch._joystick.MoveTo(new Vector2(130, 60));
-        Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
-        touch._joystick.EndTransform(new Vector2(130, 60));
-        touch._flickGesture.Flick(new Vector2(130, 60), new Vector2(3, 4));
-        Near(new Vector3(6, 0, 8), avatar.GetComponent<Rigidbody>().velocity);
+	#region Job 6: touch play
+	[Fact]
+	public void GesturesMoveDashAndAttackTheOwnersAvatar()
+	{
+		TouchController touch = null;
+		EngineHost.LoadScene(() =>
+		{
+			var go = Make("Touch");
+			touch = go.AddComponent<TouchController>();
+			touch._joystick = go.AddComponent<TransformGesture>();
+			touch._flickGesture = go.AddComponent<FlickGesture>();
+			touch._tapGesture = go.AddComponent<TapGesture>();
+			touch._pressGesture = go.AddComponent<LongPressGesture>();
+			touch._releaseGesture = go.AddComponent<ReleaseGesture>();
+		});
+		var avatar = Spawn(prepare: s =>
+		{
+			s._arrow.AddComponent<Probe>();
+			// A touch device's avatar: the keyboard's idle release would end a long press.
+			s._archer.GetComponent<InputController>().enabled = false;
+			var input = s._archer.AddComponent<TouchInputController>();
+			input._network = s._archer.GetComponent<AvatarNetworkController>();
+			input._data = s._archer.GetComponent<PlayerData>();
+			input._attack = s._archer.GetComponent<ArcherNetworkGatherAttackController>();
+			input._dash = s._archer.AddComponent<DashController>();
+			input._dash._rigid = s._archer.AddComponent<Rigidbody>();
+		});
+		var data = avatar.GetComponent<PlayerData>();
+		touch._joystick.BeginTransform(new Vector2(100, 100));
+		touch._joystick.MoveTo(new Vector2(130, 60));
+		Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
+		touch._joystick.EndTransform(new Vector2(130, 60));
+		touch._flickGesture.Flick(new Vector2(130, 60), new Vector2(3, 4));
+		Near(new Vector3(6, 0, 8), avatar.GetComponent<Rigidbody>().velocity);
 
-        touch._tapGesture.Tap(new Vector2(600, 300));
-        Assert.Single(Probe.Seen("OnWeaponInit"));
-        Near(new Vector3(10 / 3f, 0, 0), data._attackDir);
-        EngineHost.Run(0.55f);
-        Near(Vector3.zero, data._attackDir);
+		touch._tapGesture.Tap(new Vector2(600, 300));
+		Assert.Single(Probe.Seen("OnWeaponInit"));
+		Near(new Vector3(10 / 3f, 0, 0), data._attackDir);
+		EngineHost.Run(0.55f);
+		Near(Vector3.zero, data._attackDir);
 
-        touch._pressGesture.LongPress(new Vector2(600, 300));
-        EngineHost.Run(0.55f);
-        Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
-        touch._releaseGesture.Release(new Vector2(600, 300));
-        EngineHost.Run(1);
-        Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
+		touch._pressGesture.LongPress(new Vector2(600, 300));
+		EngineHost.Run(0.55f);
+		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
+		touch._releaseGesture.Release(new Vector2(600, 300));
+		EngineHost.Run(1);
+		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 
-        // Another player's copy does not listen.
-        avatar.SetActive(false);
-        avatar.GetComponent<PhotonView>().owner = new PhotonPlayer();
-        avatar.SetActive(true);
-        touch._joystick.MoveTo(new Vector2(100, 200));
-        Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
-    }
-    #endregion
+		// Another player's copy does not listen.
+		avatar.SetActive(false);
+		avatar.GetComponent<PhotonView>().owner = new PhotonPlayer();
+		avatar.SetActive(true);
+		touch._joystick.MoveTo(new Vector2(100, 200));
+		Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
+	}
+	#endregion
 }
