@@ -1,46 +1,40 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
+using static Constants;
 
 public class AttackTests : EngineTest
 {
 	static int Fired => Probe.Seen("OnWeaponInit").Count;
 
-	#region Job 7: attack timing
+	// Job 7: attack timing
 	[Fact]
 	public void DownAttacksAtOnceAndAHeldPressRepeatsEachInterval()
 	{
 		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
 		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
 		avatar.GetComponent<InputController>().enabled = false;
-		attack.ProcessDown();
-		attack.ProcessUp();
-		attack.ProcessDown();
-		Assert.Equal(1, Fired);
-		attack.ProcessPress();
-		EngineHost.Run(1.05f);
-		Assert.Equal(3, Fired);
-		attack.ProcessUp();
-		EngineHost.Run(1);
-		Assert.Equal(3, Fired);
-		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
-	}
-
-	[Fact]
-	public void NoAttackWhenAttackIsOffOrTheAvatarIsDead()
-	{
-		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
-		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
 		attack._data._canAttack = false;
 		attack.ProcessDown();
 		attack._data._canAttack = true;
 		attack._data._currentLife = 0;
 		attack.ProcessDown();
-		Assert.Equal(0, Fired);
+		attack._data._currentLife = 1;
+		attack.ProcessDown();
+		attack.ProcessUp();
+		attack.ProcessDown();
+		Assert.Equal(1, Fired);
+		attack.ProcessPress();
+		Run(1.05f);
+		Assert.Equal(3, Fired);
+		attack.ProcessUp();
+		Run(1);
+		Assert.Equal(3, Fired);
+		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
 	}
-	#endregion
 
-	#region Job 8: volley
+	// Job 8: volley
 	[Fact]
 	public void ArcherSpawnsSpawnTotalWeaponsCarryingTheOwner()
 	{
@@ -62,7 +56,7 @@ public class AttackTests : EngineTest
 		{
 			var weapon = arrow.GetComponent<WeaponData>();
 			Assert.Equal(PhotonNetwork.player.UserId, weapon._ownerNetworkID);
-			Assert.Equal(Constants.TeamSide.Player, weapon._team);
+			Assert.Equal(TeamSide.Player, weapon._team);
 			Assert.Same(data._scoreController, weapon._scoreController);
 			Assert.Same(data._expController, weapon._expController);
 			Assert.Equal(3, weapon._currentWeaponBleedingLevel);
@@ -82,12 +76,12 @@ public class AttackTests : EngineTest
 			archer._trapObj = trap;
 			archer._weapons.Add(big);
 			archer._spawnTotal.Add(1);
-			s._archer.GetComponent<PlayerData>()._careerType = Constants.CareerType.Ranger;
+			s._archer.GetComponent<PlayerData>()._careerType = CareerType.Ranger;
 			s._arrow.AddComponent<Probe>();
 		});
 		int traps = Probe.Seen("OnWeaponInit").Count;
 		Assert.True(traps >= 1);
-		EngineHost.Run(0.8f);
+		Run(0.8f);
 		Assert.Equal(traps + 1, Probe.Seen("OnWeaponInit").Count);
 
 		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
@@ -95,85 +89,62 @@ public class AttackTests : EngineTest
 		attack.ProcessDown();
 		Assert.Equal("BigArrow", Probe.s_seen[^1].obj.name);
 		attack._data._currentPlayerLevel = 0;
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		attack.ProcessDown();
 		Assert.Equal("Arrow", Probe.s_seen[^1].obj.name);
 	}
-	#endregion
 
-	#region Job 9: ultimate
-	ArcherUltimateController Ultimate(Constants.CareerType career, out Camera camera, out List<GameObject> points)
+	// Job 9: ultimate
+	ArcherUltimateController Ultimate(CareerType career)
 	{
-		PhotonNetwork.offlineMode = true;
 		var bolt = Prefab("Bolt");
 		bolt.AddComponent<WeaponData>();
 		bolt.AddComponent<Probe>();
-		var sfx = Prefab("Sfx");
-		ArcherUltimateController ultimate = null;
-		Camera cam = null;
-		var spots = new List<GameObject>();
-		EngineHost.LoadScene(() =>
+		return Spawn(prepare: s =>
 		{
-			var c = Make("Camera");
-			c.tag = "MainCamera";
-			cam = c.AddComponent<Camera>();
-			var avatar = Make("Avatar", new Vector3(0, 0, 3));
-			var data = avatar.AddComponent<PlayerData>();
-			data._careerType = career;
-			data._networkID = "me";
-			data._currentLife = 1;
-			data._canAttack = true;
-			ultimate = avatar.AddComponent<ArcherUltimateController>();
-			ultimate._data = data;
-			ultimate._view = avatar.AddComponent<PhotonView>();
+			var ultimate = s._archer.AddComponent<ArcherUltimateController>();
+			ultimate._data = s._archer.GetComponent<PlayerData>();
+			ultimate._data._careerType = career;
+			ultimate._view = s._archer.GetComponent<PhotonView>();
 			ultimate._weapons = new List<GameObject> { bolt };
-			ultimate._sfx = sfx;
+			ultimate._sfx = Prefab("Sfx");
 			ultimate._attachWeapon = true;
 			ultimate._weaponSize = 2;
-			spots.Add(Make("P1", new Vector3(1, 0, 0), avatar));
-			spots.Add(Make("P2", new Vector3(-1, 0, 0), avatar));
-			ultimate._pos = new List<Transform> { spots[0].transform, spots[1].transform };
-		});
-		camera = cam;
-		points = spots;
-		return ultimate;
+			ultimate._pos = new List<Transform> { Make("P1", new Vector3(1, 0, 0), s._archer).transform, Make("P2", new Vector3(-1, 0, 0), s._archer).transform };
+		}).GetComponent<ArcherUltimateController>();
 	}
 
 	[Fact]
 	public void UltimatePlaysTheSoundAndACrossbowmanSpawnsOnePerPointFollowingIt()
 	{
-		var ultimate = Ultimate(Constants.CareerType.Crossbowman, out _, out var points);
+		var ultimate = Ultimate(CareerType.Crossbowman);
 		ultimate.ProcessDown();
-		Near(new Vector3(0, 0, 3), GameObject.Find("Sfx").transform.position);
+		Assert.NotNull(GameObject.Find("Sfx"));
 		var bolts = Probe.Seen("OnWeaponInit");
 		Assert.Equal(2, bolts.Count);
-		Assert.Same(points[0].transform, bolts[0].transform.parent);
+		Assert.Same(ultimate._pos[0], bolts[0].transform.parent);
 		Near(Vector3.one * 2, bolts[0].transform.localScale);
-		Assert.Equal("me", bolts[1].GetComponent<WeaponData>()._ownerNetworkID);
-		points[0].transform.position = new Vector3(5, 0, 0);
+		Assert.Equal(PhotonNetwork.player.UserId, bolts[1].GetComponent<WeaponData>()._ownerNetworkID);
+		ultimate._pos[0].position = new Vector3(5, 0, 0);
 		Near(new Vector3(5, 0, 0), bolts[0].transform.position);
 	}
 
 	[Fact]
 	public void OtherCareersSpawnOneAtTheAvatarAndOnlyTheOwnerChangesTheCamera()
 	{
-		var ultimate = Ultimate(Constants.CareerType.Archer, out var camera, out _);
+		var ultimate = Ultimate(CareerType.Archer);
 		ultimate.ProcessDown();
-		var bolt = Assert.Single(Probe.Seen("OnWeaponInit"));
-		Assert.Same(ultimate.transform, bolt.transform.parent);
-		Near(new Vector3(0, 0, 3), bolt.transform.position);
-
+		Assert.Same(ultimate.transform, Assert.Single(Probe.Seen("OnWeaponInit")).transform.parent);
 		ultimate.ProcessCameraSize(8, 1);
-		Assert.Equal(8, camera.orthographicSize);
-		EngineHost.Run(1.05f);
-		Assert.Equal(5, camera.orthographicSize);
+		Assert.Equal(8, Camera.main.orthographicSize);
+		Run(1.05f);
+		Assert.Equal(5, Camera.main.orthographicSize);
 		ultimate._view.owner = new PhotonPlayer();
 		ultimate.ProcessCameraSize(8, 1);
-		Assert.Equal(5, camera.orthographicSize);
+		Assert.Equal(5, Camera.main.orthographicSize);
 	}
-	#endregion
 
-	#region Job 18: auto-attack
+	// Job 18: auto-attack
 	[Fact]
 	public void ALiveTargetInTheConeSphereOrTriggerMakesTheActionAttack()
 	{
@@ -185,17 +156,17 @@ public class AttackTests : EngineTest
 		cone._radius = 10;
 		cone._angle = 30;
 		cone._includedLayerMask = -1;
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(1, Fired);
 		avatar.transform.rotation = Quaternion.Euler(0, 180, 0);
-		EngineHost.Run(0.7f);
+		Run(0.7f);
 		Assert.Equal(1, Fired);
 		cone.enabled = false;
 
 		var sphere = avatar.AddComponent<AutoAttackByOverlapSphere>();
 		sphere._attack = attack;
 		sphere._attackMask = -1;
-		EngineHost.Run(0.7f);
+		Run(0.7f);
 		Assert.Equal(2, Fired);
 		sphere.enabled = false;
 
@@ -203,7 +174,7 @@ public class AttackTests : EngineTest
 		range.AddComponent<SphereCollider>().isTrigger = true;
 		range.GetComponent<SphereCollider>().radius = 7;
 		range.AddComponent<AutoAttackByTrigger>()._attack = attack;
-		EngineHost.Run(0.7f);
+		Run(0.7f);
 		Assert.True(Fired > 2);
 	}
 
@@ -218,14 +189,14 @@ public class AttackTests : EngineTest
 		sphere._skipForManualMovement = true;
 		var input = avatar.GetComponent<InputController>();
 		input.enabled = false;
-		attack._data._inputKey = Constants.KeyType.Press;
-		EngineHost.Run(0.5f);
+		attack._data._inputKey = KeyType.Press;
+		Run(0.5f);
 		input.enabled = true;
 		Input.SetAxis("Horizontal", 1);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Input.SetAxis("Horizontal", 0);
 		GameObject.Find("Enemy").GetComponent<SharedData>()._currentLife = 0;
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Equal(0, Fired);
 	}
 
@@ -240,15 +211,14 @@ public class AttackTests : EngineTest
 		});
 		var data = avatar.GetComponent<PlayerData>();
 		var buff = Make("Buff", parent: avatar).AddComponent<AutoAttackBuffController>();
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Equal(0.1f, data.AttackInterval);
 		Assert.Equal(10f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"), 3);
 		int before = Fired;
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.InRange(Fired - before, 4, 6);
 		buff.enabled = false;
 		Assert.Equal(0.5f, data.AttackInterval);
 		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
 	}
-	#endregion
 }

@@ -2,10 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 public class LifeTests : EngineTest
 {
-	#region Job 16: life rules
+	// Job 16: life rules
 	[Fact]
 	public void DefenceLifeStealSlowHealKnockScoreAndDeath()
 	{
@@ -17,7 +18,7 @@ public class LifeTests : EngineTest
 		GameObject dead = null;
 		Messenger.AddListener<Hashtable>("DamageAppliedNotification", d => notes.Add((string)d["DamageOutputKey"]));
 		Messenger.AddListener<Hashtable>("CharacterDeathNotification", d => dead = (GameObject)d["CharacterKey"]);
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			Make("GameManager").AddComponent<GameManager>();
 			target = Target<SharedData>("Player", Vector3.zero, player: true);
@@ -41,11 +42,11 @@ public class LifeTests : EngineTest
 		Assert.Equal(70, attacker._currentLife);
 		Assert.Equal(3.5f, target.ForSpeed, 3);
 		Assert.Contains("Slow", notes);
-		EngineHost.Run(0.9f);
+		Run(0.9f);
 		life.TakeDamage(40, Vector3.zero, weapon);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Equal(0.7f, target.ForSpeedRatio, 3);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Equal(1f, target.ForSpeedRatio);
 
 		life.TakeDamage(-100, Vector3.zero, false);
@@ -56,7 +57,7 @@ public class LifeTests : EngineTest
 		life.TakeDamage(400, Vector3.zero, weapon);
 		Assert.Equal(10, attacker._currentScore);
 		Assert.Same(target.gameObject, dead);
-		EngineHost.Frame();
+		Frame();
 		Assert.True(target == null);
 	}
 
@@ -65,7 +66,7 @@ public class LifeTests : EngineTest
 	{
 		SharedData target = null;
 		WeaponData weapon = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			target = Target<SharedData>("Enemy", Vector3.zero);
 			target._maxLife = 200;
@@ -75,16 +76,15 @@ public class LifeTests : EngineTest
 			weapon._bleedingPercentage = 50;
 		});
 		target.GetComponent<LifeBase>().TakeDamage(0, Vector3.zero, weapon);
-		EngineHost.Run(0.55f);
+		Run(0.55f);
 		Assert.Equal(150, target._currentLife);
-		EngineHost.Run(0.55f);
+		Run(0.55f);
 		Assert.Equal(113, target._currentLife);
-		EngineHost.Run(1);
+		Run(1);
 		Assert.Equal(113, target._currentLife);
 	}
-	#endregion
 
-	#region Job 17: enemies
+	// Job 17: enemies
 	[Fact]
 	public void TheMasterSpawnsTheEnemyWhoseDeathStopsTheAgentAndBroadcasts()
 	{
@@ -97,7 +97,7 @@ public class LifeTests : EngineTest
 		Assert.False(enemy._nav.enabled);
 		Assert.Equal((30, "Coin"), ((int)death["CharacterData"], (string)death["ItemTypeKey"]));
 		Near(new Vector3(0, 0, 6), (Vector3)death["CharacterPos"]);
-		EngineHost.Frame();
+		Frame();
 		Assert.True(enemy == null);
 	}
 
@@ -108,9 +108,10 @@ public class LifeTests : EngineTest
 		open.Players.Add(new PhotonPlayer());
 		PhotonNetwork.serverRooms.Add(open);
 		Spawn(offline: false);
+		Assert.Same(open, PhotonNetwork.room);
 		Assert.Null(GameObject.Find("Enemy"));
 
-		EngineHost.Reset();
+		Reset();
 		Spawn(offline: true);
 		var enemy = GameObject.Find("Enemy");
 		enemy.SetActive(false);
@@ -128,7 +129,7 @@ public class LifeTests : EngineTest
 	{
 		SharedData data = null;
 		NetworkStaticEnemyLifeController life = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			var go = Make("Static");
 			data = go.AddComponent<SharedData>();
@@ -147,5 +148,4 @@ public class LifeTests : EngineTest
 		life.TakeDamage(10, Vector3.zero, (SharedData)null);
 		Assert.Equal(40, data._currentLife);
 	}
-	#endregion
 }

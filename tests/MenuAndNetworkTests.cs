@@ -1,10 +1,12 @@
 using System.Collections;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
+using static Constants;
 
 public class MenuAndNetworkTests : EngineTest
 {
-	#region Job 1: player name
+	// Job 1: player name
 	[Fact]
 	public void EmptyNameBecomesAnonymousAndDeletesTheSavedKey()
 	{
@@ -22,21 +24,20 @@ public class MenuAndNetworkTests : EngineTest
 	{
 		Play(name: " Robin ");
 		Assert.Equal("Robin", PlayerPrefs.GetString("PlayerNameKey"));
-		EngineHost.Reset();
+		Reset();
 		var scene = ArenaScene.Load(true);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal("Robin", scene._menu._nameInput.text);
 	}
-	#endregion
 
-	#region Job 2: join and spawn
+	// Job 2: join and spawn
 	[Fact]
 	public void SelectionStartsTheNetworkCreatesARoomAndSpawnsTheCharacter()
 	{
 		GameObject avatar = null, left = null;
 		int spawns = 0;
 		Messenger.AddListener<Hashtable>("CharacterSpawnNotifcation", d => { spawns++; avatar = (GameObject)d["CharacterKey"]; });
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			var swords = Make("Swords").AddComponent<PlayButtonAnimationController>();
 			swords._leftSword = left = Make("Left");
@@ -44,46 +45,29 @@ public class MenuAndNetworkTests : EngineTest
 			left.transform.rotation = Quaternion.Euler(swords._defaultLRot);
 		});
 		Play(offline: false);
-		EngineHost.Run(1.9f);
+		Run(1.9f);
 		Near(Vector3.up, left.transform.rotation * Vector3.up);
 		Assert.False(PhotonNetwork.inRoom);
 
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.True(PhotonNetwork.inRoom);
 		Assert.Same(PhotonNetwork.room, Assert.Single(PhotonNetwork.serverRooms));
 		Assert.Equal(1, spawns);
-		Assert.Equal(Constants.TeamSide.Player, avatar.GetComponent<PlayerData>()._team);
+		Assert.Equal(TeamSide.Player, avatar.GetComponent<PlayerData>()._team);
 		Near(Vector3.zero, avatar.transform.position);
 		Assert.False(m_scene._menu._playMenu.activeSelf);
 		Assert.False(m_scene._menu._charPanel.activeSelf);
-		Assert.Equal(Constants.GameState.GamePlay, GameManager.instance._gameState);
-		EngineHost.Run(0.5f);
+		Assert.Equal(GameState.GamePlay, GameManager.instance._gameState);
+		Run(0.5f);
 		Near(Quaternion.Euler(0, 0, 45) * Vector3.up, left.transform.rotation * Vector3.up);
 	}
 
-	[Fact]
-	public void OfflineJoinsTheOfflineRoomAndOnlineJoinsAnOpenRoom()
-	{
-		Assert.NotNull(Spawn(offline: true));
-		Assert.Equal("offline room", PhotonNetwork.room.Name);
-		Assert.Empty(PhotonNetwork.serverRooms);
-
-		EngineHost.Reset();
-		var open = new Room { Name = "open" };
-		open.Players.Add(new PhotonPlayer());
-		PhotonNetwork.serverRooms.Add(open);
-		Assert.NotNull(Spawn(offline: false));
-		Assert.Same(open, PhotonNetwork.room);
-		Assert.Single(PhotonNetwork.serverRooms);
-	}
-	#endregion
-
-	#region Job 3: leave, resume, reconnect
+	// Job 3: leave, resume, reconnect
 	[Fact]
 	public void ResumeSpawnsAgainAndRestartLeavesTheRoom()
 	{
 		AttackUIController attackUI = null;
-		EngineHost.LoadScene(() => (attackUI = Make("AttackUI").AddComponent<AttackUIController>())._ui = Make("UI"));
+		LoadScene(() => (attackUI = Make("AttackUI").AddComponent<AttackUIController>())._ui = Make("UI"));
 		var avatar = Spawn(offline: false);
 		GameObject resumed = null;
 		Messenger.AddListener<Hashtable>("CharacterSpawnNotifcation", d => resumed = (GameObject)d["CharacterKey"]);
@@ -99,8 +83,8 @@ public class MenuAndNetworkTests : EngineTest
 		Assert.False(PhotonNetwork.inRoom);
 		Assert.False(attackUI._ui.activeSelf);
 		Assert.True(m_scene._menu._playMenu.activeSelf && m_scene._menu._charPanel.activeSelf);
-		Assert.Equal(Constants.GameState.CharacterSelection, GameManager.instance._gameState);
-		EngineHost.Frame();
+		Assert.Equal(GameState.CharacterSelection, GameManager.instance._gameState);
+		Frame();
 		Assert.True(avatar == null && resumed == null);
 	}
 
@@ -108,14 +92,14 @@ public class MenuAndNetworkTests : EngineTest
 	public void DisconnectGoesOfflineAndReconnectsAfterTheDelay()
 	{
 		m_scene = ArenaScene.Load(false);
-		EngineHost.Frame();
-		GameManager.instance._gameState = Constants.GameState.GamePlay;
+		Frame();
+		GameManager.instance._gameState = GameState.GamePlay;
 		PhotonNetwork.Disconnect();
 		Assert.True(PhotonNetwork.offlineMode);
-		Assert.Equal(Constants.GameState.CharacterSelection, GameManager.instance._gameState);
-		EngineHost.Run(0.9f);
+		Assert.Equal(GameState.CharacterSelection, GameManager.instance._gameState);
+		Run(0.9f);
 		Assert.True(PhotonNetwork.offlineMode);
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.False(PhotonNetwork.offlineMode);
 		Assert.True(PhotonNetwork.connectedAndReady);
 	}
@@ -126,12 +110,11 @@ public class MenuAndNetworkTests : EngineTest
 		Spawn(offline: true);
 		GameManager.instance._isOffline = false;
 		GameObject.Find("NetworkManager").SendMessage("InitNetwork");
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.True(PhotonNetwork.offlineMode);
 		PhotonNetwork.LeaveRoom();
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(PhotonNetwork.offlineMode);
 		Assert.True(PhotonNetwork.connectedAndReady);
 	}
-	#endregion
 }

@@ -2,31 +2,33 @@ using UnityEngine;
 using TouchScript.Gestures;
 using TouchScript.Gestures.TransformGestures;
 using Xunit;
+using static UnityEngine.EngineHost;
+using static Constants;
 
 public class PlayInputTests : EngineTest
 {
-	#region Job 4: keyboard and axis play
+	// Job 4: keyboard and axis play
 	[Fact]
 	public void AxesMoveTheRootAndFire1ReachesTheAction()
 	{
 		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
 		var data = avatar.GetComponent<PlayerData>();
 		Input.SetAxis("Horizontal", 1);
-		EngineHost.Run(1);
+		Run(1);
 		Near(new Vector3(data.ForSpeed, 0, 0), avatar.transform.position, 0.1f);
 		Assert.True(avatar.GetComponent<Animator>().GetBool("IsWalking"));
 
 		Input.SetAxis("Horizontal", 0);
 		Input.SetButton("Fire1", true);
-		EngineHost.Frame();
-		Assert.Equal(Constants.KeyType.Down, data._inputKey);
+		Frame();
+		Assert.Equal(KeyType.Down, data._inputKey);
 		Assert.Single(Probe.Seen("OnWeaponInit"));
-		EngineHost.Run(1.05f);
-		Assert.Equal(Constants.KeyType.Press, data._inputKey);
+		Run(1.05f);
+		Assert.Equal(KeyType.Press, data._inputKey);
 		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 		Input.SetButton("Fire1", false);
-		EngineHost.Frame();
-		Assert.Equal(Constants.KeyType.Up, data._inputKey);
+		Frame();
+		Assert.Equal(KeyType.Up, data._inputKey);
 	}
 
 	[Fact]
@@ -34,12 +36,12 @@ public class PlayInputTests : EngineTest
 	{
 		var avatar = Spawn();
 		var data = avatar.GetComponent<PlayerData>();
-		data._team = Constants.TeamSide.Enemy;
+		data._team = TeamSide.Enemy;
 		Input.SetAxis("Horizontal", 1);
-		EngineHost.Run(0.5f);
-		data._team = Constants.TeamSide.Player;
+		Run(0.5f);
+		data._team = TeamSide.Player;
 		data._currentLife = 0;
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Near(Vector3.zero, avatar.transform.position);
 	}
 
@@ -49,7 +51,7 @@ public class PlayInputTests : EngineTest
 		GameObject go = null;
 		SharedData data = null;
 		Rigidbody body = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			go = Make("Mover");
 			go.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -61,33 +63,29 @@ public class PlayInputTests : EngineTest
 			mover._rigid = body = go.AddComponent<Rigidbody>();
 			mover._anim = go.AddComponent<Animator>();
 		});
-		EngineHost.Run(1);
+		Run(1);
 		Near(new Vector3(5, 0, 0), go.transform.position, 0.1f);
 		Assert.True(go.GetComponent<Animator>().GetBool("IsWalking"));
 
 		data._canMove = false;
 		body.velocity = Vector3.one;
-		EngineHost.Frame();
+		Frame();
 		var stopped = go.transform.position;
 		Near(Vector3.zero, body.velocity);
 		data._canMove = true;
 		data._currentLife = 0;
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Near(stopped, go.transform.position);
 	}
-	#endregion
 
-	#region Job 5: turning
+	// Job 5: turning
 	[Fact]
 	public void MouseStickAndMoveDirectionSetTheFacingAndNoInputKeepsIt()
 	{
 		SharedData mouse = null, stick = null, move = null;
-		EngineHost.LoadScene(() =>
+		ArenaScene.Load(true);
+		LoadScene(() =>
 		{
-			var cam = Make("Camera", new Vector3(0, 20, 0));
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 			mouse = Make("Mouse").AddComponent<SharedData>();
 			mouse.gameObject.AddComponent<MouseTurningInputController>()._data = mouse;
 			stick = Make("Stick").AddComponent<SharedData>();
@@ -99,25 +97,24 @@ public class PlayInputTests : EngineTest
 		Input.mousePosition = new Vector3(600, 300, 0);
 		Input.SetAxis("RightJoystickHorizontal", -1);
 		move._moveDir = new Vector2(0, -1);
-		EngineHost.Frame();
+		Frame();
 		Near(Vector3.right, mouse._rot * Vector3.forward);
 		Near(-Vector3.right, stick._rot * Vector3.forward);
 		Near(-Vector3.forward, move._rot * Vector3.forward);
 
 		Input.SetAxis("RightJoystickHorizontal", 0);
 		move._moveDir = new Vector2(0, 0);
-		EngineHost.Frame();
+		Frame();
 		Near(-Vector3.right, stick._rot * Vector3.forward);
 		Near(-Vector3.forward, move._rot * Vector3.forward);
 	}
-	#endregion
 
-	#region Job 6: touch play
+	// Job 6: touch play
 	[Fact]
 	public void GesturesMoveDashAndAttackTheOwnersAvatar()
 	{
 		TouchController touch = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			var go = Make("Touch");
 			touch = go.AddComponent<TouchController>();
@@ -150,14 +147,14 @@ public class PlayInputTests : EngineTest
 		touch._tapGesture.Tap(new Vector2(600, 300));
 		Assert.Single(Probe.Seen("OnWeaponInit"));
 		Near(new Vector3(10 / 3f, 0, 0), data._attackDir);
-		EngineHost.Run(0.55f);
+		Run(0.55f);
 		Near(Vector3.zero, data._attackDir);
 
 		touch._pressGesture.LongPress(new Vector2(600, 300));
-		EngineHost.Run(0.55f);
+		Run(0.55f);
 		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 		touch._releaseGesture.Release(new Vector2(600, 300));
-		EngineHost.Run(1);
+		Run(1);
 		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 
 		// Another player's copy does not listen.
@@ -167,5 +164,4 @@ public class PlayInputTests : EngineTest
 		touch._joystick.MoveTo(new Vector2(100, 200));
 		Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
 	}
-	#endregion
 }

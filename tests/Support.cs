@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,7 +15,7 @@ public abstract class EngineTest
 
 	protected EngineTest()
 	{
-		EngineHost.Reset();
+		Reset();
 		PlayerPrefs.DeleteAll();
 		UnityEngine.Random.InitState(1);
 		Probe.s_seen.Clear();
@@ -24,7 +25,7 @@ public abstract class EngineTest
 	protected void Play(bool offline = true, string name = "Tester")
 	{
 		m_scene = ArenaScene.Load(offline);
-		EngineHost.Frame();
+		Frame();
 		m_scene._menu._nameInput.text = name;
 		m_scene._menu.OnCharButtonDown();
 	}
@@ -36,7 +37,7 @@ public abstract class EngineTest
 		Messenger.AddListener<Hashtable>("CharacterSpawnNotifcation", d => avatar = (GameObject)d["CharacterKey"]);
 		Play(offline);
 		prepare?.Invoke(m_scene);
-		EngineHost.Run(2.1f);
+		Run(2.1f);
 		return avatar;
 	}
 
@@ -65,7 +66,7 @@ public abstract class EngineTest
 		return data;
 	}
 
-	protected static GameObject Prefab(string name) => EngineHost.MakePrefab(new GameObject(name));
+	protected static GameObject Prefab(string name) => MakePrefab(new GameObject(name));
 
 	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
 		Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");

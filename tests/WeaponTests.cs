@@ -4,6 +4,8 @@ using AlteDex;
 using Lean;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.EngineHost;
+using static Constants;
 
 public class WeaponTests : EngineTest
 {
@@ -26,7 +28,7 @@ public class WeaponTests : EngineTest
 		return data;
 	}
 
-	#region Job 10: weapon hit
+	// Job 10: weapon hit
 	[Fact]
 	public void ATriggerHitDamagesKnocksBackAndSpawnsTheExplosion()
 	{
@@ -40,20 +42,20 @@ public class WeaponTests : EngineTest
 		prefabData._knockBackPercentage = 100;
 		prefabData._damageForce = 2;
 		SharedData target = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			Make("GameManager").AddComponent<GameManager>();
 			target = Target<SharedData>("Enemy", Vector3.zero);
 		});
 		var weapon = Fire(bolt, new Vector3(0, 0, 0.5f));
-		weapon._team = Constants.TeamSide.Player;
+		weapon._team = TeamSide.Player;
 		weapon._currentWeaponBleedingLevel = 2;
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(70, target._currentLife);
 		Near(new Vector3(0, 0, -1), target.GetComponent<Rigidbody>().velocity);
-		EngineHost.Frame();
+		Frame();
 		var explosion = Assert.Single(Probe.Seen("OnWeaponInit")).GetComponent<SharedData>();
-		Assert.Equal(Constants.TeamSide.Player, explosion._team);
+		Assert.Equal(TeamSide.Player, explosion._team);
 		Assert.Equal(2, explosion._currentWeaponBleedingLevel);
 		Assert.Equal(70, target._currentLife);
 	}
@@ -67,7 +69,7 @@ public class WeaponTests : EngineTest
 		hit._skipLayerCounter = 1;
 		hit._layerToBlock = 1 << 9;
 		SharedData a = null, b = null, owner = null, wall = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			a = Target<SharedData>("Enemy", new Vector3(0, 0, 0), 8);
 			b = Target<SharedData>("Enemy", new Vector3(10, 0, 0), 8);
@@ -76,27 +78,26 @@ public class WeaponTests : EngineTest
 		});
 		owner._networkID = "me";
 		var weapon = Fire(bolt, Vector3.zero);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(90, a._currentLife);
 		weapon.transform.position = new Vector3(10, 0, 0);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(90, b._currentLife);
 		Assert.False(weapon.gameObject.activeSelf);
 
 		Assert.Same(weapon, Fire(bolt, new Vector3(20, 0, 0)));
-		EngineHost.Frame();
+		Frame();
 		weapon.transform.position = new Vector3(30, 0, 0);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(100, owner._currentLife);
 		Assert.Equal(100, wall._currentLife);
 		Assert.False(weapon.gameObject.activeSelf);
 		Fire(bolt, new Vector3(10, 0, 0), owner: null);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(90, b._currentLife);
 	}
-	#endregion
 
-	#region Job 11: area and attached damage
+	// Job 11: area and attached damage
 	[Fact]
 	public void AreaDamageHitsOncePerIntervalSkippingTheOwner()
 	{
@@ -104,18 +105,18 @@ public class WeaponTests : EngineTest
 		area.GetComponent<OverlapSphereAttackController>()._attackLayer = -1;
 		area.GetComponent<OverlapSphereAttackController>()._attackRadius = 3;
 		SharedData enemy = null, owner = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			enemy = Target<SharedData>("Enemy", new Vector3(2, 0, 0));
 			owner = Target<PlayerData>("Player", new Vector3(-2, 0, 0));
 		});
 		owner._networkID = "me";
 		Fire(area, Vector3.zero);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(90, enemy._currentLife);
-		EngineHost.Run(0.3f);
+		Run(0.3f);
 		Assert.Equal(90, enemy._currentLife);
-		EngineHost.Run(0.3f);
+		Run(0.3f);
 		Assert.Equal(80, enemy._currentLife);
 		Assert.Equal(100, owner._currentLife);
 	}
@@ -125,7 +126,7 @@ public class WeaponTests : EngineTest
 	{
 		SharedData target = null, ice = null;
 		WeaponData poison = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			target = Target<SharedData>("Enemy", Vector3.zero);
 			var p = Make("Poison", parent: target.gameObject);
@@ -138,32 +139,31 @@ public class WeaponTests : EngineTest
 			ice = Make("Ice", parent: target.gameObject).AddComponent<SharedData>();
 			ice.gameObject.AddComponent<AttachExplosionAttackController>()._attackData = ice;
 		});
-		EngineHost.Run(0.45f);
+		Run(0.45f);
 		Assert.Equal(100, target._currentLife);
-		EngineHost.Run(0.1f);
+		Run(0.1f);
 		Assert.Equal(95, target._currentLife);
 		target._currentLife = 10;
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Equal(9, target._currentLife);
 		poison._ownerNetworkID = null;
-		EngineHost.Run(1);
+		Run(1);
 		Assert.Equal(9, target._currentLife);
 
 		ice.ForSpeedRatio = 0.7f;
 		ice.gameObject.SendMessage("OnWeaponInit");
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(3.5f, target.ForSpeed, 3);
 	}
-	#endregion
 
-	#region Job 12: laser beam
+	// Job 12: laser beam
 	[Fact]
 	public void TheBeamStopsAtTheFirstSolidHitAndDamagesALivePlayerEachFrame()
 	{
 		LaserBeamController laser = null;
 		SharedData player = null;
 		GameObject end = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			var owner = Make("Owner");
 			owner.AddComponent<SphereCollider>();
@@ -179,29 +179,28 @@ public class WeaponTests : EngineTest
 			player = Target<SharedData>("Player", new Vector3(0, 0, 8), player: true);
 		});
 		var line = laser.GetComponent<LineRenderer>();
-		EngineHost.Frame();
+		Frame();
 		Near(new Vector3(0, 0, 7.5f), line.GetPosition(1));
 		Near(new Vector3(0, 0, 7), end.transform.position);
 		Assert.Equal(3.75f, line.material.GetTextureScale("_MainTex").x, 3);
 		Assert.Equal(95, player._currentLife);
-		EngineHost.Frame();
+		Frame();
 		Assert.Equal(90, player._currentLife);
 
 		player.transform.position = new Vector3(0, 0, 30);
-		EngineHost.Frame();
+		Frame();
 		Near(new Vector3(0, 0, 20), line.GetPosition(1));
 		Near(new Vector3(0, 0, 20), end.transform.position);
 		Assert.Equal(10f, line.material.GetTextureScale("_MainTex").x, 3);
 	}
-	#endregion
 
-	#region Job 13: homing projectile
+	// Job 13: homing projectile
 	[Fact]
 	public void AProjectileLocksOnALiveTargetThatIsNotItsOwnerAndDropsItWhenDead()
 	{
 		ObjectTrackingController tracker = null;
 		SharedData target = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			Target<SharedData>("Player", new Vector3(-1, 0, 1))._networkID = "me";
 			target = Target<SharedData>("Enemy", new Vector3(2, 0, 2));
@@ -214,24 +213,23 @@ public class WeaponTests : EngineTest
 			tracker._checkTargetRadius = 4;
 			tracker._mask = -1;
 		});
-		EngineHost.Frame();
+		Frame();
 		Assert.Same(target.GetComponent<LifeBase>(), tracker._targetLife);
-		EngineHost.Run(0.3f);
+		Run(0.3f);
 		Assert.True((tracker.transform.rotation * Vector3.forward).x > 0.3f);
 		Assert.True(tracker.transform.position.z > 0.5f);
 		target._currentLife = 0;
-		EngineHost.Run(0.1f);
+		Run(0.1f);
 		Assert.Null(tracker._targetLife);
 	}
-	#endregion
 
-	#region Job 14: shotgun pellets
+	// Job 14: shotgun pellets
 	[Fact]
 	public void EachPelletContactPlaysTheHitSoundAndPushesTheBody()
 	{
 		var clip = new AudioClip();
 		GameObject gun = null, crate = null;
-		EngineHost.LoadScene(() =>
+		LoadScene(() =>
 		{
 			Make("Audio").AddComponent<F3DAudioController>().shotGunHit = new[] { clip };
 			gun = Make("Gun");
@@ -240,15 +238,14 @@ public class WeaponTests : EngineTest
 			crate = Make("Crate", new Vector3(0, 0, 5));
 			crate.AddComponent<Rigidbody>();
 		});
-		EngineHost.Frame();
+		Frame();
 		var point = new Vector3(0, 0, 4.5f);
 		gun.GetComponent<ParticleSystem>().Collide(crate, point, new Vector3(0, 0, 30));
 		Assert.Equal((clip, point), AudioSource.s_played.Single());
 		Near(new Vector3(0, 0, 50 * Time.deltaTime), crate.GetComponent<Rigidbody>().velocity);
 	}
-	#endregion
 
-	#region Job 15: timed despawn
+	// Job 15: timed despawn
 	[Fact]
 	public void AfterActiveTimeTheExplosionSpawnsAndTheObjectReturnsToThePool()
 	{
@@ -258,12 +255,12 @@ public class WeaponTests : EngineTest
 		bolt.AddComponent<TimerKiller>()._data = bolt.GetComponent<WeaponData>();
 		bolt.GetComponent<TimerKiller>()._explosion = boom;
 		var weapon = Fire(bolt, new Vector3(1, 0, 0));
-		weapon._team = Constants.TeamSide.Player;
-		EngineHost.Run(0.95f);
+		weapon._team = TeamSide.Player;
+		Run(0.95f);
 		Assert.Null(GameObject.Find("Boom"));
-		EngineHost.Run(0.1f);
+		Run(0.1f);
 		var explosion = GameObject.Find("Boom");
-		Assert.Equal(Constants.TeamSide.Player, explosion.GetComponent<SharedData>()._team);
+		Assert.Equal(TeamSide.Player, explosion.GetComponent<SharedData>()._team);
 		Near(new Vector3(1, 0, 0), explosion.transform.position);
 		Assert.False(weapon.gameObject.activeSelf);
 		Assert.Same(weapon, Fire(bolt, Vector3.zero));
@@ -284,10 +281,9 @@ public class WeaponTests : EngineTest
 		var mine = PhotonNetwork.Instantiate("Buff", Vector3.zero, Quaternion.identity, 0);
 		var theirs = PhotonNetwork.Instantiate("Buff", Vector3.zero, Quaternion.identity, 0);
 		theirs.GetComponent<PhotonView>().owner = new PhotonPlayer();
-		EngineHost.Run(1.05f);
+		Run(1.05f);
 		Assert.Equal("Shield", item);
 		Assert.True(mine == null);
 		Assert.True(theirs != null);
 	}
-	#endregion
 }
