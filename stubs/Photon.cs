@@ -50,12 +50,10 @@ public class PhotonPlayer
 public struct PhotonMessageInfo
 {
     public PhotonPlayer sender;
-    public PhotonView photonView;
 }
 
 public class PhotonView : MonoBehaviour
 {
-    public int viewID;
     /// <summary>Null for a view placed in the scene, which the master client owns.</summary>
     public PhotonPlayer owner;
     public object[] instantiationData;
@@ -81,7 +79,6 @@ public static class PhotonNetwork
     public static Room room { get; private set; }
     static readonly List<GameObject> s_instantiated = new List<GameObject>();
     static bool s_connected;
-    static int s_lastViewID;
 
     public static string playerName { get => player.NickName; set => player.NickName = value; }
     public static bool connected => offlineMode || s_connected;
@@ -177,11 +174,10 @@ public static class PhotonNetwork
             {
                 view.owner = player;
                 view.instantiationData = data;
-                view.viewID = ++s_lastViewID;
             }
         });
         s_instantiated.Add(go);
-        go.BroadcastMessage("OnPhotonInstantiate", new PhotonMessageInfo { sender = player, photonView = go.GetComponent<PhotonView>() });
+        go.BroadcastMessage("OnPhotonInstantiate", new PhotonMessageInfo { sender = player });
         return go;
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main => EngineHost.All().Where(g => g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
@@ -113,7 +112,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) => m_scale[name] = value;
         public Vector2 GetTextureScale(string name) => m_scale.TryGetValue(name, out var v) ? v : new Vector2(1, 1);
         public void SetTextureOffset(string name, Vector2 value) => m_offset[name] = value;
-        public Vector2 GetTextureOffset(string name) => m_offset.TryGetValue(name, out var v) ? v : new Vector2(0, 0);
     }
 
     public class Renderer : Component
@@ -161,7 +159,6 @@ namespace UnityEngine
     {
         /// <summary>What PlayClipAtPoint played, and where.</summary>
         public static readonly List<(AudioClip clip, Vector3 position)> s_played = new List<(AudioClip, Vector3)>();
-        public AudioClip clip;
         public bool isPlaying;
 
         public void Play() => isPlaying = true;
