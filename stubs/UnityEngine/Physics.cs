@@ -78,9 +78,9 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
+                    SphereCollider a = colliders[i], b = colliders[j];
                     if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject) continue;
-                    if (Vector3.Distance(a.transform.position, b.transform.position) > colliders[i].radius + colliders[j].radius) continue;
+                    if (Vector3.Distance(a.transform.position, b.transform.position) > a.radius + b.radius) continue;
                     var message = s_touching.Contains((a, b)) || s_touching.Contains((b, a)) ? "OnTriggerStay" : "OnTriggerEnter";
                     touching.Add((a, b));
                     a.gameObject.SendMessage(message, b);
