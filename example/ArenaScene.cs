@@ -66,6 +66,7 @@ public class ArenaScene
         var movement = _archer.AddComponent<MovementController>();
         movement._data = data; movement._anim = animator;
         _archer.AddComponent<MovementTurningInputController>()._data = data;
+        _archer.AddComponent<TurningController>()._data = data;
         var life = _archer.AddComponent<PlayerLifeController>();
         life._data = data; life._view = view; life._root = _archer;
         _archer.AddComponent<SphereCollider>();

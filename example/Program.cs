@@ -1,5 +1,5 @@
 // Does the engine's part for the game: builds the scene's objects with their inspector values,
-// then runs frames while it plays the user's part (name, character button, axis, Fire1).
+// then runs frames while it plays the user's part (name, character button, axes, Fire1).
 // Usage: dotnet run --project example -- [name] [--offline]
 using System;
 using System.Collections;
@@ -41,7 +41,12 @@ Console.WriteLine($"spawned at {avatar.transform.position}, team {playerData._te
 Input.SetAxis("Horizontal", 1);
 EngineHost.Run(1);
 Input.SetAxis("Horizontal", 0);
-Console.WriteLine($"after moving: {avatar.transform.position}");
+Console.WriteLine($"after moving: {avatar.transform.position}, facing {avatar.transform.forward}");
+// A step up turns the archer toward the enemy.
+Input.SetAxis("Vertical", 1);
+EngineHost.Run(0.5f);
+Input.SetAxis("Vertical", 0);
+Console.WriteLine($"after turning: {avatar.transform.position}, facing {avatar.transform.forward}");
 
 Input.SetButton("Fire1", true);
 for (int i = 0; !enemyDead && i < 600; i++) EngineHost.Frame();

@@ -49,10 +49,9 @@ public class AutoAttackByIndicator : MonoBehaviour
                 continue;
             }
             
-            // A dead target ends the whole scan this frame, not just this hit.
             if(lifeBase._data._currentLife <= 0)
             {
-                return;
+                continue;
             }
 
             var hPosition = h.transform.position;

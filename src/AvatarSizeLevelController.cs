@@ -9,7 +9,7 @@ public class AvatarSizeLevelController : MonoBehaviour
     public GameObject _root;
     public List<float> _sizeRatioList;
     public PlayerData _data;
-    private float m_lastSize;
+    private float m_lastSize = -1;
 
     public void OnPlayerNetworkInstantiate()
     {
@@ -32,8 +32,7 @@ public class AvatarSizeLevelController : MonoBehaviour
         // Levels past the end of the list use the last ratio; e.g. level 7 with 4 entries uses
         // index 3.
         var index = Mathf.Clamp(_data._currentPlayerLevel, 0, _sizeRatioList.Count - 1);
-        // Compares the stored index, not a size; index 0 matches the initial value, so it is
-        // skipped.
+        // Compares the stored index, not a size.
         if (m_lastSize == index)
         {
             return;

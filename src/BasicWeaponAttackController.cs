@@ -57,8 +57,6 @@ public class BasicWeaponAttackController : MonoBehaviour
 
     public virtual IEnumerator ApplyExplosion(Collider other)
     {
-        // Waits one frame before spawning the explosion.
-        yield return null;
         if (_explosion)
         {
             GameObject go = null;
@@ -73,12 +71,13 @@ public class BasicWeaponAttackController : MonoBehaviour
             }
             if (go)
             {
-                // The explosion inherits team, controllers and upgrade levels so its own hits
+                // The explosion inherits owner, team, controllers and upgrade levels so its own hits
                 // score and scale for the same owner.
                 var data = go.GetComponentInChildren<SharedData>();
                 if (data) 
                 {
                     data._team           = _data._team;
+                    data._ownerNetworkID = _data._ownerNetworkID;
                     data._expController  = _data._expController;
                     data._scoreController = _data._scoreController;
 
@@ -93,6 +92,7 @@ public class BasicWeaponAttackController : MonoBehaviour
                 go.BroadcastMessage("OnWeaponInit", SendMessageOptions.DontRequireReceiver);
             }
         }
+        yield break;
     }
 
     public virtual bool ShouldBlockLayer(Collider other)
@@ -100,8 +100,7 @@ public class BasicWeaponAttackController : MonoBehaviour
         // True when the collider's layer bit is already set in the mask.
         if (_layerToBlock == (_layerToBlock.value | (1<<other.gameObject.layer)))
         {
-            // Called without StartCoroutine, so this does not spawn the explosion.
-            ApplyExplosion(other);
+            StartCoroutine(ApplyExplosion(other));
             _data._currentLife = 0;
             DoDespawn();
             return true;

@@ -17,7 +17,7 @@ public class NetworkBuffInit : MonoBehaviour
             //not able to get instantiation data
             return;
         }
-        if (data.Length <= 0)
+        if (data.Length <= 1)
         {
             //no data
             return;
@@ -27,7 +27,6 @@ public class NetworkBuffInit : MonoBehaviour
         {
             _data._deathEXP = eXP;
         }
-        // Index 1 is read after only checking the length is above zero.
         string itemType = data[1].ToString();
         _data._itemType = itemType;
     }

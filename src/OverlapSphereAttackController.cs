@@ -48,7 +48,7 @@ public class OverlapSphereAttackController : BasicWeaponAttackController
             }
             CheckSkipLayer(col);
             ApplyDamage(col.gameObject);
-            ApplyExplosion(col);
+            StartCoroutine(ApplyExplosion(col));
         }
 
         // The weapon despawns once its life reaches zero.

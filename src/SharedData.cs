@@ -40,8 +40,8 @@ public class SharedData : MonoBehaviour
     public float _forSpeed = 5f;
     public float _rotSpeed = 5f;
 
-    private float m_forSpeedRatio = 1f;
-    private float m_rotSpeedRatio = 1f;
+    public float _forSpeedRatio = 1f;
+    public float _rotSpeedRatio = 1f;
 
     #region Properties
     public int MaxLife { get { return _maxLife; } }
@@ -50,9 +50,9 @@ public class SharedData : MonoBehaviour
     public int DeathScore { get { return _deathScore; } }
     public float ActiveTime { get { return _activeTime; } }
     public int DeathEXP { get { return _deathEXP; } }
-    public float ForSpeedRatio { get { return m_forSpeedRatio; } set { m_forSpeedRatio = value; } }
-    public float RotSpeedRatio { get { return m_rotSpeedRatio; } set { m_rotSpeedRatio = value; } }
-    public float ForSpeed { get { return _forSpeed * m_forSpeedRatio; } }
-    public float RotSpeed { get { return _rotSpeed * m_rotSpeedRatio; } }
+    public float ForSpeedRatio { get { return _forSpeedRatio; } set { _forSpeedRatio = value; } }
+    public float RotSpeedRatio { get { return _rotSpeedRatio; } set { _rotSpeedRatio = value; } }
+    public float ForSpeed { get { return _forSpeed * _forSpeedRatio; } }
+    public float RotSpeed { get { return _rotSpeed * _rotSpeedRatio; } }
     #endregion
 }

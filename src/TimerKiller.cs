@@ -33,11 +33,12 @@ public class TimerKiller : MonoBehaviour
 
 			SharedData data = obj.GetComponentInChildren<SharedData>();
 
-			// The explosion takes this projectile's team and controllers when it has SharedData.
+			// The explosion takes this projectile's owner, team and controllers when it has SharedData.
 			// Without SharedData it still spawns.
 			if (data)
 			{
 				data._team = _data._team;
+				data._ownerNetworkID = _data._ownerNetworkID;
 				data._expController = _data._expController;
 				data._scoreController = _data._scoreController;
 			}

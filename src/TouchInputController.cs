@@ -72,6 +72,7 @@ public class TouchInputController : MonoBehaviour
 
 	void OnJoystickTransformComplete()
 	{
+		_data._moveDir.Set(0f, 0f);
 	}
 
 	void OnJoystickFlick(Hashtable data)

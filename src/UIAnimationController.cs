@@ -16,7 +16,7 @@ public class UIAnimationController : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		m_originalDest = _obj.transform.localPosition;
+		m_originalDest = _isGlobal ? _obj.transform.position : _obj.transform.localPosition;
 
 		if (_isGlobal)
 			LeanTween.move(_obj, _dest, _animationTime).setEaseOutBack();

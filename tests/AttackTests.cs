@@ -149,6 +149,8 @@ public class AttackTests : EngineTest
 	public void ALiveTargetInTheConeSphereOrTriggerMakesTheActionAttack()
 	{
 		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		GameObject.Find("Enemy").GetComponent<SharedData>()._currentLife = 0;
+		LoadScene(() => Target<SharedData>("Enemy", new Vector3(0, 0, 3)));
 		var attack = avatar.GetComponent<ArcherNetworkGatherAttackController>();
 		var cone = avatar.AddComponent<AutoAttackByIndicator>();
 		cone._attack = attack;
@@ -158,7 +160,7 @@ public class AttackTests : EngineTest
 		cone._includedLayerMask = -1;
 		Frame();
 		Assert.Equal(1, Fired);
-		avatar.transform.rotation = Quaternion.Euler(0, 180, 0);
+		attack._data._rot = Quaternion.Euler(0, 180, 0);
 		Run(0.7f);
 		Assert.Equal(1, Fired);
 		cone.enabled = false;

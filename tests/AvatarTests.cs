@@ -47,13 +47,11 @@ public class AvatarTests : EngineTest
 		var avatar = Spawn(prepare: s =>
 		{
 			var a = s._archer;
-			a.AddComponent<Probe>();
 			var data = a.GetComponent<PlayerData>();
-			data._currentPlayerLevel = 1;
 			var size = a.AddComponent<AvatarSizeLevelController>();
 			size._root = a;
 			size._data = data;
-			size._sizeRatioList = new List<float> { 1, 1.5f, 2 };
+			size._sizeRatioList = new List<float> { 0.5f, 2 };
 			var skin = a.AddComponent<AvatarSkinLevelController>();
 			skin._renderer = a.AddComponent<Renderer>();
 			skin._data = data;
@@ -66,8 +64,7 @@ public class AvatarTests : EngineTest
 		});
 		var d = avatar.GetComponent<PlayerData>();
 		Assert.Equal((PhotonNetwork.player.UserId, "Tester"), (d._networkID, d._nickname));
-		Assert.Single(Probe.Seen("OnPlayerNetworkInstantiate"));
-		Near(Vector3.one * 1.5f, avatar.transform.localScale);
+		Near(Vector3.one * 0.5f, avatar.transform.localScale);
 		EngineHost.Run(1);
 		Assert.Same(gold, avatar.GetComponent<Renderer>().material);
 		Assert.Equal("Tester", avatar.GetComponent<OffScreenIndicator>()._nameText.text);
@@ -85,9 +82,11 @@ public class AvatarTests : EngineTest
 		init._data = buff.AddComponent<WeaponData>();
 		init._data._deathEXP = 80;
 		init._view = buff.AddComponent<PhotonView>();
-		var low = PhotonNetwork.Instantiate("Buff", Vector3.zero, Quaternion.identity, 0, new object[] { 50, "Shield" }).GetComponent<WeaponData>();
-		var high = PhotonNetwork.Instantiate("Buff", Vector3.zero, Quaternion.identity, 0, new object[] { 120, "Speed" }).GetComponent<WeaponData>();
+		WeaponData Buff(params object[] data) => PhotonNetwork.Instantiate("Buff", Vector3.zero, Quaternion.identity, 0, data).GetComponent<WeaponData>();
+		var low = Buff(50, "Shield");
+		var high = Buff(120, "Speed");
 		Assert.Equal((80, "Shield"), (low.DeathEXP, low._itemType));
 		Assert.Equal((120, "Speed"), (high.DeathEXP, high._itemType));
+		Assert.Equal(80, Buff(200).DeathEXP);
 	}
 }

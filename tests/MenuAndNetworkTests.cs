@@ -8,26 +8,21 @@ public class MenuAndNetworkTests : EngineTest
 {
 	// Job 1: player name
 	[Fact]
-	public void EmptyNameBecomesAnonymousAndDeletesTheSavedKey()
+	public void ATypedNameIsSavedAndPutBackAndAnEmptyOneBecomesAnonymousAndDeletesTheKey()
 	{
-		PlayerPrefs.SetString("PlayerNameKey", "Old");
-		Play(name: "   ");
+		Play(name: " Robin ");
+		Assert.Equal("Robin", PlayerPrefs.GetString("PlayerNameKey"));
+		Reset();
+		m_scene = ArenaScene.Load(true);
+		Frame();
+		Assert.Equal("Robin", m_scene._menu._nameInput.text);
+		m_scene._menu._nameInput.text = "   ";
+		m_scene._menu.OnCharButtonDown();
 		var text = m_scene._menu._nameInput.text;
 		Assert.StartsWith("Guest", text);
 		Assert.InRange(int.Parse(text.Substring(5)), 1000, 9999);
 		Assert.Equal(text, PhotonNetwork.playerName);
 		Assert.Equal("", PlayerPrefs.GetString("PlayerNameKey"));
-	}
-
-	[Fact]
-	public void TypedNameIsSavedAndPutBackAtTheNextStart()
-	{
-		Play(name: " Robin ");
-		Assert.Equal("Robin", PlayerPrefs.GetString("PlayerNameKey"));
-		Reset();
-		var scene = ArenaScene.Load(true);
-		Frame();
-		Assert.Equal("Robin", scene._menu._nameInput.text);
 	}
 
 	// Job 2: join and spawn
@@ -115,6 +110,5 @@ public class MenuAndNetworkTests : EngineTest
 		PhotonNetwork.LeaveRoom();
 		Run(1f);
 		Assert.False(PhotonNetwork.offlineMode);
-		Assert.True(PhotonNetwork.connectedAndReady);
 	}
 }

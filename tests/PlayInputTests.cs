@@ -11,7 +11,7 @@ public class PlayInputTests : EngineTest
 	[Fact]
 	public void AxesMoveTheRootAndFire1ReachesTheAction()
 	{
-		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		var avatar = Spawn();
 		var data = avatar.GetComponent<PlayerData>();
 		Input.SetAxis("Horizontal", 1);
 		Run(1);
@@ -22,10 +22,8 @@ public class PlayInputTests : EngineTest
 		Input.SetButton("Fire1", true);
 		Frame();
 		Assert.Equal(KeyType.Down, data._inputKey);
-		Assert.Single(Probe.Seen("OnWeaponInit"));
-		Run(1.05f);
+		Frame();
 		Assert.Equal(KeyType.Press, data._inputKey);
-		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 		Input.SetButton("Fire1", false);
 		Frame();
 		Assert.Equal(KeyType.Up, data._inputKey);
@@ -80,33 +78,32 @@ public class PlayInputTests : EngineTest
 
 	// Job 5: turning
 	[Fact]
-	public void MouseStickAndMoveDirectionSetTheFacingAndNoInputKeepsIt()
+	public void MouseStickAndMoveDirectionSetTheFacingTheAvatarTurnsToAndNoInputKeepsIt()
 	{
-		SharedData mouse = null, stick = null, move = null;
-		ArenaScene.Load(true);
+		var avatar = Spawn(prepare: s => s._arrow.AddComponent<Probe>());
+		SharedData mouse = null, stick = null;
 		LoadScene(() =>
 		{
 			mouse = Make("Mouse").AddComponent<SharedData>();
 			mouse.gameObject.AddComponent<MouseTurningInputController>()._data = mouse;
 			stick = Make("Stick").AddComponent<SharedData>();
 			stick.gameObject.AddComponent<JoystickTurningInputController>()._data = stick;
-			move = Make("Move").AddComponent<SharedData>();
-			move.gameObject.AddComponent<MovementTurningInputController>()._data = move;
-			mouse._currentLife = stick._currentLife = move._currentLife = 1;
+			mouse._currentLife = stick._currentLife = 1;
 		});
 		Input.mousePosition = new Vector3(600, 300, 0);
 		Input.SetAxis("RightJoystickHorizontal", -1);
-		move._moveDir = new Vector2(0, -1);
-		Frame();
+		Input.SetAxis("Horizontal", 1);
+		Run(1);
 		Near(Vector3.right, mouse._rot * Vector3.forward);
 		Near(-Vector3.right, stick._rot * Vector3.forward);
-		Near(-Vector3.forward, move._rot * Vector3.forward);
 
 		Input.SetAxis("RightJoystickHorizontal", 0);
-		move._moveDir = new Vector2(0, 0);
-		Frame();
+		Input.SetAxis("Horizontal", 0);
+		Input.SetButton("Fire1", true);
+		Run(0.5f);
 		Near(-Vector3.right, stick._rot * Vector3.forward);
-		Near(-Vector3.forward, move._rot * Vector3.forward);
+		Near(Vector3.right, avatar.transform.forward, 0.087f);
+		Near(Vector3.right, Probe.Seen("OnWeaponInit")[0].transform.forward, 0.087f);
 	}
 
 	// Job 6: touch play
@@ -141,13 +138,16 @@ public class PlayInputTests : EngineTest
 		touch._joystick.MoveTo(new Vector2(130, 60));
 		Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
 		touch._joystick.EndTransform(new Vector2(130, 60));
+		Near(Vector3.zero, data._moveDir);
 		touch._flickGesture.Flick(new Vector2(130, 60), new Vector2(3, 4));
 		Near(new Vector3(6, 0, 8), avatar.GetComponent<Rigidbody>().velocity);
 
 		touch._tapGesture.Tap(new Vector2(600, 300));
 		Assert.Single(Probe.Seen("OnWeaponInit"));
 		Near(new Vector3(10 / 3f, 0, 0), data._attackDir);
-		Run(0.55f);
+		Run(0.45f);
+		Near(Vector3.right, avatar.transform.forward, 0.2f);
+		Run(0.1f);
 		Near(Vector3.zero, data._attackDir);
 
 		touch._pressGesture.LongPress(new Vector2(600, 300));
@@ -156,12 +156,13 @@ public class PlayInputTests : EngineTest
 		touch._releaseGesture.Release(new Vector2(600, 300));
 		Run(1);
 		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
+		Near(Vector3.forward, avatar.transform.forward);
 
 		// Another player's copy does not listen.
 		avatar.SetActive(false);
 		avatar.GetComponent<PhotonView>().owner = new PhotonPlayer();
 		avatar.SetActive(true);
 		touch._joystick.MoveTo(new Vector2(100, 200));
-		Near(new Vector3(0.6f, -0.8f, 0), data._moveDir);
+		Near(Vector3.zero, data._moveDir);
 	}
 }

@@ -149,7 +149,7 @@ public class SceneryTests : EngineTest
 			v._version = version = v.gameObject.AddComponent<Text>();
 			v._postDesc = "beta";
 			Make("Selection").AddComponent<AvatarSelectionUIController>()._menu = menu = Make("Menu");
-			panel = Make("Panel").AddComponent<UIAnimationController>();
+			panel = Make("Panel", parent: Make("Canvas", new Vector3(400, 300, 0))).AddComponent<UIAnimationController>();
 			panel._obj = panel.gameObject;
 			panel._dest = new Vector3(0, 100, 0);
 		});
@@ -158,11 +158,16 @@ public class SceneryTests : EngineTest
 		Assert.Equal("0.1.0 beta", version.text);
 		GameObject.Find("Selection").GetComponent<AvatarSelectionUIController>().OnAvatarSelectionButtonDown();
 		Assert.False(menu.activeSelf);
-		Run(0.5f);
-		Near(new Vector3(0, 100, 0), panel.transform.localPosition);
-		panel.enabled = false;
-		Run(0.5f);
-		Near(Vector3.zero, panel.transform.localPosition);
+		for (int i = 0; i < 2; i++)
+		{
+			Run(0.5f);
+			Near(new Vector3(0, 100, 0), panel.transform.localPosition);
+			panel.enabled = false;
+			Run(0.5f);
+			Near(Vector3.zero, panel.transform.localPosition);
+			panel._dest = new Vector3(400, 400, 0);
+			panel.enabled = panel._isGlobal = true;
+		}
 	}
 
 	// Job 24: sound levels

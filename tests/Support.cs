@@ -78,5 +78,4 @@ public class Probe : MonoBehaviour
 	public static readonly List<(string message, GameObject obj)> s_seen = new List<(string, GameObject)>();
 	public static List<GameObject> Seen(string message) => s_seen.Where(s => s.message == message).Select(s => s.obj).ToList();
 	void OnWeaponInit() => s_seen.Add(("OnWeaponInit", gameObject));
-	void OnPlayerNetworkInstantiate() => s_seen.Add(("OnPlayerNetworkInstantiate", gameObject));
 }

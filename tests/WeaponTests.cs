@@ -55,7 +55,7 @@ public class WeaponTests : EngineTest
 		Near(new Vector3(0, 0, -1), target.GetComponent<Rigidbody>().velocity);
 		Frame();
 		var explosion = Assert.Single(Probe.Seen("OnWeaponInit")).GetComponent<SharedData>();
-		Assert.Equal(TeamSide.Player, explosion._team);
+		Assert.Equal((TeamSide.Player, "me"), (explosion._team, explosion._ownerNetworkID));
 		Assert.Equal(2, explosion._currentWeaponBleedingLevel);
 		Assert.Equal(70, target._currentLife);
 	}
@@ -65,6 +65,7 @@ public class WeaponTests : EngineTest
 	{
 		var bolt = Weapon<BasicWeaponAttackController>("Bolt");
 		var hit = bolt.GetComponent<BasicWeaponAttackController>();
+		(hit._explosion = Prefab("Boom")).AddComponent<Probe>();
 		hit._layerToSkip = 1 << 8;
 		hit._skipLayerCounter = 1;
 		hit._layerToBlock = 1 << 9;
@@ -95,15 +96,17 @@ public class WeaponTests : EngineTest
 		Fire(bolt, new Vector3(10, 0, 0), owner: null);
 		Frame();
 		Assert.Equal(90, b._currentLife);
+		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 	}
 
 	// Job 11: area and attached damage
 	[Fact]
 	public void AreaDamageHitsOncePerIntervalSkippingTheOwner()
 	{
-		var area = Weapon<OverlapSphereAttackController>("Area", trigger: false);
-		area.GetComponent<OverlapSphereAttackController>()._attackLayer = -1;
-		area.GetComponent<OverlapSphereAttackController>()._attackRadius = 3;
+		var area = Weapon<OverlapSphereAttackController>("Area", trigger: false).GetComponent<OverlapSphereAttackController>();
+		area._attackLayer = -1;
+		area._attackRadius = 3;
+		(area._explosion = Prefab("Boom")).AddComponent<Probe>();
 		SharedData enemy = null, owner = null;
 		LoadScene(() =>
 		{
@@ -111,7 +114,7 @@ public class WeaponTests : EngineTest
 			owner = Target<PlayerData>("Player", new Vector3(-2, 0, 0));
 		});
 		owner._networkID = "me";
-		Fire(area, Vector3.zero);
+		Fire(area.gameObject, Vector3.zero);
 		Frame();
 		Assert.Equal(90, enemy._currentLife);
 		Run(0.3f);
@@ -119,6 +122,7 @@ public class WeaponTests : EngineTest
 		Run(0.3f);
 		Assert.Equal(80, enemy._currentLife);
 		Assert.Equal(100, owner._currentLife);
+		Assert.Equal(2, Probe.Seen("OnWeaponInit").Count);
 	}
 
 	[Fact]
@@ -150,7 +154,7 @@ public class WeaponTests : EngineTest
 		Run(1);
 		Assert.Equal(9, target._currentLife);
 
-		ice.ForSpeedRatio = 0.7f;
+		ice._forSpeedRatio = 0.7f;
 		ice.gameObject.SendMessage("OnWeaponInit");
 		Frame();
 		Assert.Equal(3.5f, target.ForSpeed, 3);
@@ -259,8 +263,8 @@ public class WeaponTests : EngineTest
 		Run(0.95f);
 		Assert.Null(GameObject.Find("Boom"));
 		Run(0.1f);
-		var explosion = GameObject.Find("Boom");
-		Assert.Equal(TeamSide.Player, explosion.GetComponent<SharedData>()._team);
+		var explosion = GameObject.Find("Boom").GetComponent<SharedData>();
+		Assert.Equal((TeamSide.Player, "me"), (explosion._team, explosion._ownerNetworkID));
 		Near(new Vector3(1, 0, 0), explosion.transform.position);
 		Assert.False(weapon.gameObject.activeSelf);
 		Assert.Same(weapon, Fire(bolt, Vector3.zero));
