@@ -11,7 +11,7 @@ public class InputController : MonoBehaviour
 
     public string _horizontal = "Horizontal";
     public string _vertical = "Vertical";
-    public string _attackKey = "Fire1";
+    public string _attackKey = "space";
     public string _defaultAttackKey = "Fire1";
 
     public ActionBase _attack;

@@ -12,8 +12,8 @@ public class ObjectShaker : MonoBehaviour
     public bool _shouldShakePos = true;
     public bool _shouldShakeRot = true;
     public bool _shouldResetRot = true;
-    public bool _shouldResetPos;
-    public bool _shouldUseDefaultForPos;
+    public bool _shouldResetPos = true;
+    public bool _shouldUseDefaultForPos = true;
     public bool _shouldUseDefaultForRot = true;
     public float _shakeDuration;
     Vector3 m_defaultRot;

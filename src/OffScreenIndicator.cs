@@ -34,8 +34,8 @@ public class OffScreenIndicator : MonoBehaviour
         }
         m_tempPos = _root.transform.position;
         m_screenPoint = Camera.main.WorldToScreenPoint(m_tempPos);
-        // Points exactly on an edge count as off screen.
-        m_onScreen = m_screenPoint.x > 0 && m_screenPoint.x < Screen.width && m_screenPoint.y > 0 && m_screenPoint.y < Screen.height;
+        // Points exactly on an edge, or behind the camera, count as off screen.
+        m_onScreen = m_screenPoint.z > 0 && m_screenPoint.x > 0 && m_screenPoint.x < Screen.width && m_screenPoint.y > 0 && m_screenPoint.y < Screen.height;
 
         _ui.SetActive(!m_onScreen);
 

@@ -68,7 +68,6 @@ public class SceneryTests : EngineTest
 	{
 		ObjectShaker shaker = null;
 		LoadScene(() => shaker = Make("Camera", new Vector3(1, 2, 3)).AddComponent<ObjectShaker>());
-		shaker._shouldUseDefaultForPos = shaker._shouldResetPos = true;
 		shaker.StartShaking(0.5f);
 		bool moved = false;
 		for (int i = 0; i < 25; i++)
@@ -127,6 +126,9 @@ public class SceneryTests : EngineTest
 		Near(new Vector3(200, 50, 0), follower._rectTransform.anchoredPosition);
 		Near(Vector3.one, follower._rectTransform.localScale);
 		Assert.False(marker._ui.activeSelf);
+		target.transform.position = new Vector3(0, 30, 0);
+		Frame();
+		Assert.True(marker._ui.activeSelf);
 		target.transform.position = new Vector3(100, 0, 0);
 		Frame();
 		Assert.True(marker._ui.activeSelf);

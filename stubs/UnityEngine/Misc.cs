@@ -54,9 +54,21 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) => s_axes[name] = value;
         static void Set(string id, bool down) { if (down) s_now.Add(id); else s_now.Remove(id); }
 
-        public static bool GetKey(string name) => s_now.Contains("key:" + name);
-        public static bool GetKeyDown(string name) => GetKey(name) && !s_last.Contains("key:" + name);
-        public static bool GetKeyUp(string name) => !GetKey(name) && s_last.Contains("key:" + name);
+        // As in the engine, a key is asked for by its key name ("space", "left ctrl"), and any other
+        // name, such as a virtual button's, is refused.
+        static readonly HashSet<string> s_keyNames = new HashSet<string>(
+            Enumerable.Range('a', 26).Select(c => ((char)c).ToString())
+            .Concat(Enumerable.Range(0, 10).Select(i => i.ToString()))
+            .Concat(Enumerable.Range(1, 15).Select(i => "f" + i))
+            .Concat(Enumerable.Range(0, 7).Select(i => "mouse " + i))
+            .Concat(new[] { "up", "down", "left", "right", "space", "return", "enter", "escape", "tab", "backspace", "delete", "insert", "home", "end", "page up", "page down",
+                "left shift", "right shift", "left ctrl", "right ctrl", "left alt", "right alt", "left cmd", "right cmd" }));
+
+        static string Key(string name) => s_keyNames.Contains(name) ? "key:" + name : throw new ArgumentException("No key is named " + name);
+
+        public static bool GetKey(string name) => s_now.Contains(Key(name));
+        public static bool GetKeyDown(string name) => GetKey(name) && !s_last.Contains(Key(name));
+        public static bool GetKeyUp(string name) => !GetKey(name) && s_last.Contains(Key(name));
         public static bool GetButton(string name) => s_now.Contains("button:" + name);
         public static bool GetButtonDown(string name) => GetButton(name) && !s_last.Contains("button:" + name);
         public static bool GetButtonUp(string name) => !GetButton(name) && s_last.Contains("button:" + name);
