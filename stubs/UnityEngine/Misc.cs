@@ -216,9 +216,3 @@ namespace UnityEngine.Analytics
             Debug.Log("Analytics " + customEventName + ": " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)));
     }
 }
-
-namespace UnityEngine.Networking
-{
-    /// <summary>Nothing of this namespace is used; two scripts import it.</summary>
-    internal static class NetworkingNamespace { }
-}
