@@ -9,7 +9,7 @@ public class AvatarSizeLevelController : MonoBehaviour
     public GameObject _root;
     public List<float> _sizeRatioList;
     public PlayerData _data;
-    private float m_lastSize = -1;
+    private float m_lastSizeIndex = -1;
 
     public void OnPlayerNetworkInstantiate()
     {
@@ -32,12 +32,11 @@ public class AvatarSizeLevelController : MonoBehaviour
         // Levels past the end of the list use the last ratio; e.g. level 7 with 4 entries uses
         // index 3.
         var index = Mathf.Clamp(_data._currentPlayerLevel, 0, _sizeRatioList.Count - 1);
-        // Compares the stored index, not a size.
-        if (m_lastSize == index)
+        if (m_lastSizeIndex == index)
         {
             return;
         }
-        m_lastSize = index;
+        m_lastSizeIndex = index;
         _root.transform.localScale = new Vector3(1f, 1f, 1f) * _sizeRatioList[index];
     }
 }

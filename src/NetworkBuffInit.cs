@@ -22,10 +22,10 @@ public class NetworkBuffInit : MonoBehaviour
             //no data
             return;
         }
-        int eXP = int.Parse(data[0].ToString());
-        if (eXP > _data._deathEXP)
+        int exp = int.Parse(data[0].ToString());
+        if (exp > _data._deathEXP)
         {
-            _data._deathEXP = eXP;
+            _data._deathEXP = exp;
         }
         string itemType = data[1].ToString();
         _data._itemType = itemType;

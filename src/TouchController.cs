@@ -26,7 +26,7 @@ public class TouchController : MonoBehaviour
 	private Vector2 m_centerPosition;
 
 	// State
-	private bool m_isTransfroming;
+	private bool m_isTransforming;
 	private float m_radius = 1f;
 
 
@@ -112,7 +112,7 @@ public class TouchController : MonoBehaviour
 	void OnJoystickTransformComplete(object sender, System.EventArgs e)
 	{
 		Messenger.Broadcast("JoystickTransformCompleteNotification");
-		m_isTransfroming = false;
+		m_isTransforming = false;
 	}
 
 	void OnJoystickTransform(object sender, System.EventArgs e)
@@ -123,7 +123,7 @@ public class TouchController : MonoBehaviour
 		var delta = _joystick.ScreenPosition - m_centerPosition;
 		joystickHashtable["JoystickTransformKey"] = delta;
 		Messenger.Broadcast("JoystickTransformNotification", joystickHashtable);
-		m_isTransfroming = true;
+		m_isTransforming = true;
 	}
 
 	void OnFlick(object sender, System.EventArgs e)
@@ -145,7 +145,7 @@ public class TouchController : MonoBehaviour
 	void OnPress(object sender, System.EventArgs e)
 	{
 		// A long press during a drag is swallowed, so holding to steer does not also attack.
-		if (m_isTransfroming)
+		if (m_isTransforming)
 			return;
 	
 		Messenger.Broadcast("JoystickPressNotification");

@@ -93,8 +93,7 @@ public class TouchInputController : MonoBehaviour
 		if (!_data._canAttack)
 			return;
 
-		// This value is the tap's screen position, which ScreenPointToRay needs.
-		var dir = (Vector2)data["JoystickTapKey"];
+		var screenPos = (Vector2)data["JoystickTapKey"];
 		m_doAttack = true;
 		_attack.ProcessDown();
 
@@ -103,7 +102,7 @@ public class TouchInputController : MonoBehaviour
 		// the centre. A centre at (0,0,0) and a hit at (3,0,4) give _attackDir (3,4), not
 		// normalized.
 		Plane floor = new Plane(Vector3.up, center);	// Touching floor
-		Ray touchRay = Camera.main.ScreenPointToRay(dir); // Cast a ray into the scene
+		Ray touchRay = Camera.main.ScreenPointToRay(screenPos); // Cast a ray into the scene
 
 		float rayDistance = 0f;
 		// Aim the attack at the touch position
