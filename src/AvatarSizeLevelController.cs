@@ -37,6 +37,6 @@ public class AvatarSizeLevelController : MonoBehaviour
             return;
         }
         m_lastSizeIndex = index;
-        _root.transform.localScale = new Vector3(1f, 1f, 1f) * _sizeRatioList[index];
+        _root.transform.localScale = Vector3.one * _sizeRatioList[index];
     }
 }

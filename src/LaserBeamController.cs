@@ -93,7 +93,7 @@ public class LaserBeamController : MonoBehaviour
 				if (_endEffect)
 				{
 					// Pulls the end effect 0.5 units back toward the emitter from the surface.
-					m_endEffectTransform.position = hit.point - base.transform.forward * 0.5f;
+					m_endEffectTransform.position = hit.point - transform.forward * 0.5f;
 				}
 					
 				PlayerLifeController player = hit.collider.GetComponentInChildren<PlayerLifeController>();

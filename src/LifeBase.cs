@@ -34,7 +34,7 @@ public class LifeBase : MonoBehaviour
     {
         // Defence is a percentage: 100 damage at 25% defence applies 75, and the float result is
         // truncated toward zero.
-        int amountApplied = (int)(amount - amount * (float)_data.DefensePercentage * 0.01f);
+        int amountApplied = (int)(amount - amount * _data.DefensePercentage * 0.01f);
         return ApplyDamageWithoutDefense(amountApplied);
     }
 

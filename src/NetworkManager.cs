@@ -33,7 +33,7 @@ public class NetworkManager : MonoBehaviour
 
         int maxPlayers = 30;
 
-        RoomOptions roomOptions = new RoomOptions() { };
+        RoomOptions roomOptions = new RoomOptions();
         roomOptions.MaxPlayers = (byte)maxPlayers;
         roomOptions.CustomRoomProperties = new ExitGames.Client.Photon.Hashtable();
 
@@ -41,10 +41,6 @@ public class NetworkManager : MonoBehaviour
         roomOptions.IsOpen = true;
         roomOptions.IsVisible = true;
         roomOptions.PublishUserId = true;
-
-        for (int i = 0; i < 30; i++)
-        {
-        }
 
         // A null room name lets the service generate a unique one.
         PhotonNetwork.CreateRoom(null, roomOptions, TypedLobby.Default);

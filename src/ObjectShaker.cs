@@ -35,7 +35,7 @@ public class ObjectShaker : MonoBehaviour
     {
         if (_objTransform == null)
         {
-            _objTransform = (Transform)GetComponent(typeof(Transform));
+            _objTransform = GetComponent<Transform>();
         }
     }
     // Update is called once per frame

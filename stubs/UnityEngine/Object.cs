@@ -32,7 +32,6 @@ namespace UnityEngine
         internal override bool Dead => m_destroyed || gameObject.m_destroyed;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
