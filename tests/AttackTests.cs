@@ -8,7 +8,7 @@ public class AttackTests : EngineTest
 {
 	static int Fired => Probe.Seen("OnWeaponInit").Count;
 
-	// Job 7: attack timing
+	// Attack timing
 	[Fact]
 	public void DownAttacksAtOnceAndAHeldPressRepeatsEachInterval()
 	{
@@ -34,7 +34,7 @@ public class AttackTests : EngineTest
 		Assert.Equal(2f, avatar.GetComponent<Animator>().GetFloat("AttackMultiplier"));
 	}
 
-	// Job 8: volley
+	// Volley
 	[Fact]
 	public void ArcherSpawnsSpawnTotalWeaponsCarryingTheOwner()
 	{
@@ -94,7 +94,7 @@ public class AttackTests : EngineTest
 		Assert.Equal("Arrow", Probe.s_seen[^1].obj.name);
 	}
 
-	// Job 9: ultimate
+	// Ultimate
 	ArcherUltimateController Ultimate(CareerType career)
 	{
 		var bolt = Prefab("Bolt");
@@ -144,7 +144,7 @@ public class AttackTests : EngineTest
 		Assert.Equal(5, Camera.main.orthographicSize);
 	}
 
-	// Job 18: auto-attack
+	// Auto-attack
 	[Fact]
 	public void ALiveTargetInTheConeSphereOrTriggerMakesTheActionAttack()
 	{

@@ -7,7 +7,7 @@ using static Constants;
 
 public class AvatarTests : EngineTest
 {
-	// Job 19: saved progress
+	// Saved progress
 	[Fact]
 	public void TheOwnerLoadsSavedProgressAndSaveDataRoundTripsEveryKey()
 	{
@@ -38,7 +38,7 @@ public class AvatarTests : EngineTest
 		Assert.Equal(6, data._currentSkillLevel);
 	}
 
-	// Job 20: avatar level looks
+	// Avatar level looks
 	[Fact]
 	public void InstantiationSetsIdAndNameAndStartsSizeSkinAndMarker()
 	{
@@ -73,7 +73,7 @@ public class AvatarTests : EngineTest
 		Near(Vector3.one * 2, avatar.transform.localScale);
 	}
 
-	// Job 21: buff pick-up data
+	// Buff pick-up data
 	[Fact]
 	public void InstantiationDataSetsTheItemAndOnlyRaisesTheExp()
 	{

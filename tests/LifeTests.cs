@@ -6,7 +6,7 @@ using static UnityEngine.EngineHost;
 
 public class LifeTests : EngineTest
 {
-	// Job 16: life rules
+	// Life rules
 	[Fact]
 	public void DefenceLifeStealSlowHealKnockScoreAndDeath()
 	{
@@ -84,7 +84,7 @@ public class LifeTests : EngineTest
 		Assert.Equal(113, target._currentLife);
 	}
 
-	// Job 17: enemies
+	// Enemies
 	[Fact]
 	public void TheMasterSpawnsTheEnemyWhoseDeathStopsTheAgentAndBroadcasts()
 	{

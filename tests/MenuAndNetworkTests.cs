@@ -6,7 +6,7 @@ using static Constants;
 
 public class MenuAndNetworkTests : EngineTest
 {
-	// Job 1: player name
+	// Player name
 	[Fact]
 	public void ATypedNameIsSavedAndPutBackAndAnEmptyOneBecomesAnonymousAndDeletesTheKey()
 	{
@@ -25,7 +25,7 @@ public class MenuAndNetworkTests : EngineTest
 		Assert.Equal("", PlayerPrefs.GetString("PlayerNameKey"));
 	}
 
-	// Job 2: join and spawn
+	// Join and spawn
 	[Fact]
 	public void SelectionStartsTheNetworkCreatesARoomAndSpawnsTheCharacter()
 	{
@@ -57,7 +57,7 @@ public class MenuAndNetworkTests : EngineTest
 		Near(Quaternion.Euler(0, 0, 45) * Vector3.up, left.transform.rotation * Vector3.up);
 	}
 
-	// Job 3: leave, resume, reconnect
+	// Leave, resume, reconnect
 	[Fact]
 	public void ResumeSpawnsAgainAndRestartLeavesTheRoom()
 	{

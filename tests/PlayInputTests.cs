@@ -7,7 +7,7 @@ using static Constants;
 
 public class PlayInputTests : EngineTest
 {
-	// Job 4: keyboard and axis play
+	// Keyboard and axis play
 	[Fact]
 	public void AxesMoveTheRootAndFire1ReachesTheAction()
 	{
@@ -76,7 +76,7 @@ public class PlayInputTests : EngineTest
 		Near(stopped, go.transform.position);
 	}
 
-	// Job 5: turning
+	// Turning
 	[Fact]
 	public void MouseStickAndMoveDirectionSetTheFacingTheAvatarTurnsToAndNoInputKeepsIt()
 	{
@@ -106,7 +106,7 @@ public class PlayInputTests : EngineTest
 		Near(Vector3.right, Probe.Seen("OnWeaponInit")[0].transform.forward, 0.087f);
 	}
 
-	// Job 6: touch play
+	// Touch play
 	[Fact]
 	public void GesturesMoveDashAndAttackTheOwnersAvatar()
 	{

@@ -8,7 +8,7 @@ using static UnityEngine.EngineHost;
 
 public class SceneryTests : EngineTest
 {
-	// Job 22: moving hazards
+	// Moving hazards
 	static GameObject Saw(PhotonPlayer owner)
 	{
 		var root = Make("Saw");
@@ -84,7 +84,7 @@ public class SceneryTests : EngineTest
 		Near(Vector3.forward, shaker.transform.rotation * Vector3.forward);
 	}
 
-	// Job 23: HUD
+	// HUD
 	[Fact]
 	public void AttackUIShowsOnPlayAndHidesOnGameOverDeathRestartAndRoomLeft()
 	{
@@ -172,7 +172,7 @@ public class SceneryTests : EngineTest
 		}
 	}
 
-	// Job 24: sound levels
+	// Sound levels
 	[Fact]
 	public void TheSlidersSetTheMixersVolumes()
 	{

@@ -28,7 +28,7 @@ public class WeaponTests : EngineTest
 		return data;
 	}
 
-	// Job 10: weapon hit
+	// Weapon hit
 	[Fact]
 	public void ATriggerHitDamagesKnocksBackAndSpawnsTheExplosion()
 	{
@@ -99,7 +99,7 @@ public class WeaponTests : EngineTest
 		Assert.Equal(3, Probe.Seen("OnWeaponInit").Count);
 	}
 
-	// Job 11: area and attached damage
+	// Area and attached damage
 	[Fact]
 	public void AreaDamageHitsOncePerIntervalSkippingTheOwner()
 	{
@@ -160,7 +160,7 @@ public class WeaponTests : EngineTest
 		Assert.Equal(3.5f, target.ForSpeed, 3);
 	}
 
-	// Job 12: laser beam
+	// Laser beam
 	[Fact]
 	public void TheBeamStopsAtTheFirstSolidHitAndDamagesALivePlayerEachFrame()
 	{
@@ -198,7 +198,7 @@ public class WeaponTests : EngineTest
 		Assert.Equal(10f, line.material.GetTextureScale("_MainTex").x, 3);
 	}
 
-	// Job 13: homing projectile
+	// Homing projectile
 	[Fact]
 	public void AProjectileLocksOnALiveTargetThatIsNotItsOwnerAndDropsItWhenDead()
 	{
@@ -227,7 +227,7 @@ public class WeaponTests : EngineTest
 		Assert.Null(tracker._targetLife);
 	}
 
-	// Job 14: shotgun pellets
+	// Shotgun pellets
 	[Fact]
 	public void EachPelletContactPlaysTheHitSoundAndPushesTheBody()
 	{
@@ -249,7 +249,7 @@ public class WeaponTests : EngineTest
 		Near(new Vector3(0, 0, 50 * Time.deltaTime), crate.GetComponent<Rigidbody>().velocity);
 	}
 
-	// Job 15: timed despawn
+	// Timed despawn
 	[Fact]
 	public void AfterActiveTimeTheExplosionSpawnsAndTheObjectReturnsToThePool()
 	{
